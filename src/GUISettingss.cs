@@ -110,7 +110,7 @@ public class GUISettingss : MonoBehaviour
 
     public static int pipeLevel;
 
-    public static bool[] levelsFilled;
+    public static bool[] levelsFilled = new bool[3];
 
     public static int tableType;
 

@@ -1,0 +1,133 @@
+// The host's part, which Unity plays for the game: loads the first scene, builds each scene that the
+// game asks for, runs the frames at 60 a second and turns typed lines into input. After each line it
+// prints what changed: the scene, the table shown, the score, the sounds, the URLs opened, the errors.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	static GameObject ball;
+	static string scene, table;
+	static long score;
+	static int sounds, urls, errors;
+
+	public static void Main()
+	{
+		Console.WriteLine("Commands: key NAME | hold NAME [VALUE] | release NAME | click X Y | hit PART [SPEED] | leave PART | hover PART | unhover PART | move NAME X Y Z | frames N | wait SECONDS | gui | quit");
+		Host.SceneBuilder = Scenes.Build;
+		Host.Load("Intro");
+		Run(1);
+		string line;
+		while (!Host.QuitCalled && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			try
+			{
+				Run(Do(words));
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("? " + e.Message);
+			}
+		}
+		// The quit event goes out before the program ends.
+		Host.RunUntil(() => !Host.IsWaiting, 5);
+	}
+
+	static float Number(string[] words, int index, float otherwise)
+	{
+		return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : otherwise;
+	}
+
+	// Applies a typed line and tells how many frames to run after it.
+	static int Do(string[] words)
+	{
+		GameObject target = words.Length > 1 ? Host.Find(words[1]) : null;
+		switch (words[0])
+		{
+			case "key":
+				Host.KeyDown(words[1]);
+				Host.KeyUp(words[1]);
+				return 1;
+			case "hold":
+				if (words[1] == "Plunger" || words[1] == "Nudge") Host.SetAxis(words[1], Number(words, 2, 1));
+				else Host.SetButton(words[1], true);
+				return 1;
+			case "release":
+				Host.SetAxis(words[1], 0);
+				Host.SetButton(words[1], false);
+				return 1;
+			case "click":
+				Host.Click(Number(words, 1, 0), Number(words, 2, 0));
+				return 1;
+			case "hit":
+				Vector3 normal = (ball.transform.position - target.transform.position).normalized;
+				Collision collision = new Collision(ball, normal * Number(words, 2, 5), new ContactPoint(ball.transform.position, normal));
+				target.SendMessage("OnCollisionEnter", collision);
+				target.SendMessage("OnCollisionStay", collision);
+				target.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
+				return 1;
+			case "leave":
+				target.SendMessage("OnCollisionExit", new Collision(ball, Vector3.zero));
+				return 1;
+			case "hover":
+				target.SendMessage("OnMouseEnter");
+				return 1;
+			case "unhover":
+				target.SendMessage("OnMouseExit");
+				return 1;
+			case "move":
+				target.transform.position = new Vector3(Number(words, 2, 0), Number(words, 3, 0), Number(words, 4, 0));
+				return 1;
+			case "frames":
+				return (int)Number(words, 1, 1);
+			case "wait":
+				return (int)(Number(words, 1, 1) * 60);
+			case "gui":
+				foreach (GUIControl control in Host.LastControls) Console.WriteLine("  " + control);
+				return 0;
+			case "quit":
+				Host.Quit();
+				return 1;
+		}
+		Console.WriteLine("? unknown command " + words[0]);
+		return 0;
+	}
+
+	// Runs the frames in real time, and on while the game waits for the network.
+	static void Run(int frames)
+	{
+		DateTime end = DateTime.Now.AddSeconds(10);
+		for (int i = 0; i < frames || (Host.IsWaiting && DateTime.Now < end); i++)
+		{
+			Host.Frame();
+			if (Application.loadedLevelName != scene) ball = Host.Find("Ball");
+			Report();
+			Thread.Sleep(1000 / 60);
+		}
+	}
+
+	static void Report()
+	{
+		if (Application.loadedLevelName != scene) Console.WriteLine("scene: " + (scene = Application.loadedLevelName));
+		GUIControl name = Host.LastControls.FirstOrDefault(c => c.kind == "Label" && c.text == GUISettingss.tableName);
+		if (scene == "Settings" && name != null)
+		{
+			GUIControl author = Host.LastControls[Host.LastControls.IndexOf(name) + 1];
+			string shown = name.text + " " + author.text;
+			if (shown != table) Console.WriteLine("table: " + (table = shown));
+		}
+		if (GUIGame.currentScore != score) Console.WriteLine("score: " + (score = GUIGame.currentScore));
+		foreach (Sound sound in Host.Sounds.Skip(sounds)) Console.WriteLine("sound: " + sound);
+		foreach (string url in Host.OpenedUrls.Skip(urls)) Console.WriteLine("url: " + url);
+		foreach (string error in Host.Errors.Skip(errors)) Console.WriteLine("error: " + error);
+		sounds = Host.Sounds.Count;
+		urls = Host.OpenedUrls.Count;
+		errors = Host.Errors.Count;
+		if (Host.QuitCalled) Console.WriteLine("the game quit");
+	}
+}

@@ -20,12 +20,11 @@ public class MeshExtrusion
 		for (int i = 0; i < vertices.Length; i++)
 		{
 			same[i] = i;
-			for (int j = 0; j < i; j++)
+			for (int j = 0; j < i && same[i] == i; j++)
 			{
 				if (vertices[j] == vertices[i])
 				{
 					same[i] = same[j];
-					break;
 				}
 			}
 		}

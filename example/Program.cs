@@ -19,7 +19,7 @@ public static class Program
 		Console.WriteLine("Commands: key NAME | hold NAME [VALUE] | release NAME | click X Y | hit PART [SPEED] | leave PART | hover PART | unhover PART | move NAME X Y Z | frames N | wait SECONDS | gui | quit");
 		Host.SceneBuilder = Scenes.Build;
 		Host.Load("Intro");
-		Run(1);
+		Run(60);
 		string line;
 		while (!Host.QuitCalled && (line = Console.ReadLine()) != null)
 		{
@@ -36,6 +36,7 @@ public static class Program
 		}
 		// The quit event goes out before the program ends.
 		Host.RunUntil(() => !Host.IsWaiting, 5);
+		if (Host.QuitCalled) Console.WriteLine("the game quit");
 	}
 
 	static float Number(string[] words, int index, float otherwise)
@@ -43,7 +44,7 @@ public static class Program
 		return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : otherwise;
 	}
 
-	// Applies a typed line and tells how many frames to run after it.
+	// Applies a typed line and tells how many frames to run after it: a few, as a player's lines come.
 	static int Do(string[] words)
 	{
 		GameObject target = words.Length > 1 ? Host.Find(words[1]) : null;
@@ -52,37 +53,37 @@ public static class Program
 			case "key":
 				Host.KeyDown(words[1]);
 				Host.KeyUp(words[1]);
-				return 1;
+				return 3;
 			case "hold":
 				if (words[1] == "Plunger" || words[1] == "Nudge") Host.SetAxis(words[1], Number(words, 2, 1));
 				else Host.SetButton(words[1], true);
-				return 1;
+				return 3;
 			case "release":
 				Host.SetAxis(words[1], 0);
 				Host.SetButton(words[1], false);
-				return 1;
+				return 3;
 			case "click":
 				Host.Click(Number(words, 1, 0), Number(words, 2, 0));
-				return 1;
+				return 3;
 			case "hit":
 				Vector3 normal = (ball.transform.position - target.transform.position).normalized;
 				Collision collision = new Collision(ball, normal * Number(words, 2, 5), new ContactPoint(ball.transform.position, normal));
 				target.SendMessage("OnCollisionEnter", collision);
 				target.SendMessage("OnCollisionStay", collision);
 				target.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
-				return 1;
+				return 3;
 			case "leave":
 				target.SendMessage("OnCollisionExit", new Collision(ball, Vector3.zero));
-				return 1;
+				return 3;
 			case "hover":
 				target.SendMessage("OnMouseEnter");
-				return 1;
+				return 3;
 			case "unhover":
 				target.SendMessage("OnMouseExit");
-				return 1;
+				return 3;
 			case "move":
 				target.transform.position = new Vector3(Number(words, 2, 0), Number(words, 3, 0), Number(words, 4, 0));
-				return 1;
+				return 3;
 			case "frames":
 				return (int)Number(words, 1, 1);
 			case "wait":
@@ -92,7 +93,7 @@ public static class Program
 				return 0;
 			case "quit":
 				Host.Quit();
-				return 1;
+				return 3;
 		}
 		Console.WriteLine("? unknown command " + words[0]);
 		return 0;
@@ -128,6 +129,5 @@ public static class Program
 		sounds = Host.Sounds.Count;
 		urls = Host.OpenedUrls.Count;
 		errors = Host.Errors.Count;
-		if (Host.QuitCalled) Console.WriteLine("the game quit");
 	}
 }

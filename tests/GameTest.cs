@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -25,17 +26,31 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
+		Environment.SetEnvironmentVariable("PINBALL_DATA", dataFolder);
+		Restart();
+		serverFolder = Path.Combine(dataFolder, "server");
+		Copy(Path.Combine(AppContext.BaseDirectory, "data"), serverFolder);
+	}
+
+	// A new start of the game: fresh statics and engine, the same data folder.
+	protected static void Restart()
+	{
 		foreach (Type type in typeof(GUISettingss).Assembly.GetTypes().Where(t => t.TypeInitializer != null || t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Length > 0))
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
 				field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-			if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+			// The runtime runs a type initializer once; a call through IL runs its body again.
+			if (type.TypeInitializer != null)
+			{
+				DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+				ILGenerator il = rerun.GetILGenerator();
+				il.Emit(OpCodes.Call, type.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				rerun.Invoke(null, null);
+			}
 		}
-		Environment.SetEnvironmentVariable("PINBALL_DATA", dataFolder);
 		Host.Reset();
 		Host.SceneBuilder = Scenes.Build;
-		serverFolder = Path.Combine(dataFolder, "server");
-		Copy(Path.Combine(AppContext.BaseDirectory, "data"), serverFolder);
 	}
 
 	static int FreePort()

@@ -65,7 +65,7 @@ public static class Program
 				Host.Click(Number(words, 1, 0), Number(words, 2, 0));
 				return 1;
 			case "hit":
-				Vector3 normal = (ball.transform.position - target.transform.position).normalized;
+				Vector3 normal = (target.transform.position - ball.transform.position).normalized;
 				Collision collision = new Collision(ball, normal * Number(words, 2, 5), new ContactPoint(ball.transform.position, normal));
 				target.SendMessage("OnCollisionEnter", collision);
 				target.SendMessage("OnCollisionStay", collision);

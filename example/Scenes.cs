@@ -107,7 +107,7 @@ public static class Scenes
 		Make("Whirlwind", table, new Vector3(-3, 0.5f, 12), typeof(AudioSource), typeof(WhirlwindControl));
 		Make("Vortex", table, new Vector3(0, 1, 14), typeof(Collider), typeof(PipeVortex)).GetComponent<Collider>().isTrigger = true;
 		Make("Wall", table, new Vector3(6, 0.5f, 0), typeof(AudioSource), typeof(WallSound));
-		Make("Letter", table, new Vector3(0, 0.5f, 16), typeof(MeshRenderer), typeof(LetterAnimation)).GetComponent<MeshRenderer>().material = new Material { name = "letter" };
+		Make("Letter", table, new Vector3(0, 0.5f, 16), typeof(MeshRenderer), typeof(LetterAnimation)).GetComponent<MeshRenderer>().material = new Material { name = "letter", color = new Color(0.5f, 0.5f, 0.5f) };
 		Pipe("Pipe*0*0*0*0*0*0", new Vector3(-4, 0.5f, 18), new Vector3(4, 0.5f, 18));
 	}
 

@@ -98,9 +98,9 @@ public class RollerControl : MonoBehaviour
 		// parent is taken and scored.
 		if (!isBallIn && collisioInfo.gameObject.name.Contains("Ball") && state == 0)
 		{
-			isBallIn  = true;
 			if (collisioInfo.transform.parent == null)
 			{
+				isBallIn  = true;
 				theBall  = collisioInfo.rigidbody;
 				theBall.isKinematic  = true;
 				GUIGame.currentScore = GUIGame.currentScore + myScore;

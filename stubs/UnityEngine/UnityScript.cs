@@ -9,10 +9,15 @@ using System.Linq;
 
 namespace UnityScript.Lang
 {
-	// UnityScript's growable, untyped array.
-	public class Array : IEnumerable
+	// UnityScript's growable, untyped array (a collection, as Unity's is).
+	public class Array : ICollection
 	{
 		List<object> items = new List<object>();
+
+		int ICollection.Count { get { return items.Count; } }
+		bool ICollection.IsSynchronized { get { return false; } }
+		object ICollection.SyncRoot { get { return items; } }
+		void ICollection.CopyTo(System.Array array, int index) { ((ICollection)items).CopyTo(array, index); }
 
 		public int length { get { return items.Count; } }
 		public object this[int index] { get { return items[index]; } set { items[index] = value; } }

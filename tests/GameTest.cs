@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -29,13 +30,23 @@ public abstract class GameTest : IDisposable
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
 				field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-			if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+			if (type.TypeInitializer != null) Rerun(type.TypeInitializer);
 		}
 		Environment.SetEnvironmentVariable("PINBALL_DATA", dataFolder);
 		Host.Reset();
 		Host.SceneBuilder = Scenes.Build;
 		serverFolder = Path.Combine(dataFolder, "server");
 		Copy(Path.Combine(AppContext.BaseDirectory, "data"), serverFolder);
+	}
+
+	// Runs a static initializer again (its ConstructorInfo.Invoke does nothing on .NET now).
+	static void Rerun(ConstructorInfo initializer)
+	{
+		DynamicMethod method = new DynamicMethod("cctor", null, Type.EmptyTypes, initializer.Module, true);
+		ILGenerator il = method.GetILGenerator();
+		il.Emit(OpCodes.Call, initializer);
+		il.Emit(OpCodes.Ret);
+		method.Invoke(null, null);
 	}
 
 	static int FreePort()

@@ -16,7 +16,7 @@ public static class Program
 
 	public static void Main()
 	{
-		Console.WriteLine("Commands: key NAME | hold NAME [VALUE] | release NAME | click X Y | hit PART [SPEED] | leave PART | hover PART | unhover PART | move NAME X Y Z | frames N | wait SECONDS | gui | quit");
+		Console.WriteLine("Commands: key NAME | hold NAME [VALUE] | release NAME | click X Y | hit PART [SPEED] | leave PART | hover PART | unhover PART | move NAME X Y Z | rename NAME NEW | mesh NAME | frames N | wait SECONDS | gui | quit");
 		Host.SceneBuilder = Scenes.Build;
 		Host.Load("Intro");
 		Run(1);
@@ -83,6 +83,15 @@ public static class Program
 			case "move":
 				target.transform.position = new Vector3(Number(words, 2, 0), Number(words, 3, 0), Number(words, 4, 0));
 				return 1;
+			case "rename":
+				target.name = words[2];
+				return 1;
+			case "mesh":
+				Transform ext = target.transform.Find("Holder").Find("Opening").Find("Ext");
+				Vector3[] points = ext.GetComponent<MeshFilter>().sharedMesh.vertices.Select(v => ext.localToWorldMatrix.MultiplyPoint(v)).ToArray();
+				Func<Func<Vector3, float>, string> range = axis => points.Length == 0 ? "-" : string.Format(CultureInfo.InvariantCulture, "{0:0.##}..{1:0.##}", points.Min(axis), points.Max(axis));
+				Console.WriteLine("  " + words[1] + " Ext" + (ext.GetComponent<Renderer>().enabled ? "" : " (hidden)") + ": " + points.Length + " vertices, x " + range(v => v.x) + ", y " + range(v => v.y) + ", z " + range(v => v.z));
+				return 0;
 			case "frames":
 				return (int)Number(words, 1, 1);
 			case "wait":

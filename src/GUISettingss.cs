@@ -202,7 +202,7 @@ public class GUISettingss : MonoBehaviour
         isOnlineListLoaded = false;
         longOnlineTableList = null;
         tableSliderPos = (float)listIndex;
-        previousTableType = tableType;
+        prevTableType = tableType;
         isDownloadingRating = false;
     }
 
@@ -915,6 +915,7 @@ public class GUISettingss : MonoBehaviour
                     tableImage.SetPixels(169, 119, 20, 20, checkedImage.GetPixels());
                     tableImage.Apply();
                 }
+                tableAuthor = "by: " + table.author;
                 isImageLoaded = true;
                 isOnlineTableLoaded = true;
             }

@@ -128,6 +128,7 @@ namespace UnityEngine
 		public string kind, text, value;
 		public Rect rect;
 		public bool enabled;
+		public Texture image;
 
 		public override string ToString() { return kind + " " + rect + " \"" + text + "\"" + (value == null ? "" : " = " + value) + (enabled ? "" : " (disabled)"); }
 	}
@@ -188,7 +189,7 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text) { Record("Label", position, text, null); }
 		public static void Label(Rect position, Texture image) { Record("Label", position, Name(image), null); }
-		public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, Name(image), null); }
+		public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, Name(image), null); Host.Controls[Host.Controls.Count - 1].image = image; }
 	}
 
 	public sealed class WaitForSeconds

@@ -79,6 +79,8 @@ public abstract class GameTest : IDisposable
 
 	protected static void Until(Func<bool> condition) { Assert.True(Host.RunUntil(condition), "the game did not get there in time"); }
 
+	protected static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", got " + actual); }
+
 	protected static GameObject Find(string name) { return Host.Find(name); }
 
 	protected static GUIControl Control(string kind, string text) { return Host.LastControls.First(c => c.kind == kind && c.text == text); }

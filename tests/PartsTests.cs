@@ -29,8 +29,6 @@ public class PartsTests : GameTest
 
 	static int Played(string source, string clip) { return Host.Sounds.Count(s => s.source == source && s.clip == clip); }
 
-	static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", got " + actual); }
-
 	static void Wait(float seconds) { Host.Frames((int)(seconds * 60)); }
 
 	// The part holds the ball (kinematic, its child) until about that many seconds after the catch, then lets it go.

@@ -27,8 +27,6 @@ public class PipeTests : GameTest
 
 	static Vector3 Centre(Vector3[] points) { return points.Aggregate(Vector3.zero, (a, b) => a + b) / points.Length; }
 
-	static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 0.01f, expected + " != " + actual); }
-
 	// The centres of the tube's sections in order (a ring of 12 vertices on mesh type 0; the ringed
 	// tube's sections of 32, before its two caps), checked to start at one opening and end at the other.
 	static Vector3[] Path(string from, string to, int size = 12)

@@ -193,10 +193,15 @@ namespace UnityEngine
 
 		// Calls a message method of a script, as Unity does: public or not, with or without its argument.
 		// An exception is logged and the game goes on; a Start that is a coroutine is started as one.
+		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+
 		internal static void Call(Component target, string method, object argument = null)
 		{
-			MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-				.Where(x => x.Name == method && x.GetParameters().Length <= 1).OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
+			MethodInfo m;
+			string key = target.GetType().FullName + "." + method;
+			if (!methods.TryGetValue(key, out m))
+				methods[key] = m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+					.Where(x => x.Name == method && x.GetParameters().Length <= 1).OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
 			if (m == null) return;
 			try
 			{

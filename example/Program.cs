@@ -66,11 +66,7 @@ public static class Program
 				Host.Click(Number(words, 1, 0), Number(words, 2, 0));
 				return 3;
 			case "hit":
-				Vector3 normal = (target.transform.position - ball.transform.position).normalized;
-				Collision collision = new Collision(ball, normal * Number(words, 2, 5), new ContactPoint(ball.transform.position, normal));
-				target.SendMessage("OnCollisionEnter", collision);
-				target.SendMessage("OnCollisionStay", collision);
-				target.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
+				Host.Hit(ball, target, Number(words, 2, 5));
 				return 3;
 			case "leave":
 				target.SendMessage("OnCollisionExit", new Collision(ball, Vector3.zero));

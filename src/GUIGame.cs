@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-// The Game scene's script: holds the score and the tilt, and starts play once the table is ready.
+// The Game scene's script: holds and shows the score and the tilt, and starts play once the table is ready.
 [System.Serializable]
 public class GUIGame : MonoBehaviour
 {
@@ -27,6 +27,13 @@ public class GUIGame : MonoBehaviour
 		yield return new WaitForSeconds(1);
 		GUISettingss.isCameraReady = true;
 		GUISettingss.isPlayStarted = true;
+	}
+
+	// The score and, while tilted, the tilt notice, below the tabs.
+	public virtual void OnGUI()
+	{
+		GUI.Label(new Rect(Screen.width / 2 - 240, 60, 240, 30), LanguageManager.GetText("Score") + ": " + currentScore);
+		if (isTilt) GUI.Label(new Rect(Screen.width / 2, 60, 240, 30), LanguageManager.GetText("Tilt"));
 	}
 
 	public virtual void OnDestroy()

@@ -14,15 +14,11 @@ public class PartsTests : GameTest
 		ball = Find("Ball");
 	}
 
-	// The ball, put at a point if one is given, touches the part as the host delivers it (the normal into the part).
+	// The ball, put at a point if one is given, touches the part as the host delivers it.
 	void Hit(string part, Vector3? at = null, float speed = 5)
 	{
-		GameObject target = Find(part);
 		if (at != null) ball.transform.position = at.Value;
-		Vector3 normal = (target.transform.position - ball.transform.position).normalized;
-		Collision collision = new Collision(ball, normal * speed, new ContactPoint(ball.transform.position, normal));
-		foreach (string message in new[] { "OnCollisionEnter", "OnCollisionStay" }) target.SendMessage(message, collision);
-		target.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
+		Host.Hit(ball, Find(part), speed);
 	}
 
 	Rigidbody Body { get { return ball.GetComponent<Rigidbody>(); } }
@@ -59,6 +55,8 @@ public class PartsTests : GameTest
 		long before = GUIGame.currentScore;
 		Hit("Spinner");
 		Assert.Equal(before + 250, GUIGame.currentScore);
+		Host.Frame();
+		Control("Label", "Score: " + (before + 250));
 	}
 
 	[Fact]
@@ -96,11 +94,13 @@ public class PartsTests : GameTest
 		StartPlay();
 		foreach (float at in new float[] { 2, 6, 8, 10, 13.5f, 14 }) Nudge(at);
 		Assert.False(GUIGame.isTilt);
+		Assert.DoesNotContain(Host.LastControls, c => c.text == "Tilt");
 		Nudge(15);
 		Nudge(18);
 		Body.velocity = new Vector3(1, 0, 5);
 		Nudge(19);
 		Assert.True(GUIGame.isTilt);
+		Control("Label", "Tilt");
 		Near(new Vector3(0, 0.6f, -19), ball.transform.position);
 		Near(Vector3.zero, Body.velocity);
 		Nudge(21);
@@ -263,7 +263,7 @@ public class PartsTests : GameTest
 	}
 
 	[Fact]
-	public void LetterLightsAndTurnsOnceOnHoverAndWallPlaysItsSound()
+	public void LetterLightsAndTurnsOnceOnHover()
 	{
 		Host.Load("Game");
 		Host.Frame();
@@ -278,8 +278,21 @@ public class PartsTests : GameTest
 		letter.SendMessage("OnMouseExit");
 		Wait(3);
 		Assert.Equal(0.5f, material.color.r, 3);
-		Find("Wall").SendMessage("PlayAudio", new float[] { 0.7f, 1.2f });
-		Assert.Equal("Wall: mySound volume 0.7 pitch 1.2", Host.Sounds.Last().ToString());
+	}
+
+	// The ball sounds the wall only on an impact above 4, at (impact - 4) * 0.5 of volumeFX.
+	[Fact]
+	public void TheBallSoundsTheWallOnAHardHitOnly()
+	{
+		StartPlay();
+		GUISettingss.volumeFX = 0.8f;
+		Hit("Wall", new Vector3(5.5f, 0.5f, 0), 4);
+		Assert.Equal(0, Played("Wall", "mySound"));
+		Hit("Wall", null, 7);
+		Sound sound = Host.Sounds.Single();
+		Assert.Equal("Wall", sound.source);
+		Assert.Equal(1.2f, sound.volume, 3);
+		Assert.InRange(sound.pitch, 0.7f, 1.4f);
 	}
 
 	// Saucer1 frees a ball held elsewhere without scoring, the roller leaves it; both take it once it is free.

@@ -261,6 +261,21 @@ namespace UnityEngine
 			Sounds.Add(new Sound { source = source.name, clip = clip == null ? "" : clip.name, volume = volume, pitch = source.pitch });
 		}
 
+		// The ball touches a part at a speed, along the line between them, as the physics engine reports it
+		// to both bodies: each gets the other, and the ball gets the normal and the velocity turned round.
+		public static void Hit(GameObject ball, GameObject part, float speed)
+		{
+			Vector3 normal = (part.transform.position - ball.transform.position).normalized;
+			Collision toPart = new Collision(ball, normal * speed, new ContactPoint(ball.transform.position, normal));
+			Collision toBall = new Collision(part, -normal * speed, new ContactPoint(ball.transform.position, -normal));
+			foreach (string message in new[] { "OnCollisionEnter", "OnCollisionStay" })
+			{
+				part.SendMessage(message, toPart);
+				ball.SendMessage(message, toBall);
+			}
+			part.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
+		}
+
 		// Sends OnApplicationQuit to every object, as the platform does when the player closes the game.
 		public static void Quit()
 		{

@@ -74,7 +74,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
-		public void SendMessage(string methodName, object value = null)
+		// A message that no behaviour takes is not reported, whatever the options say.
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour && !c.destroyed) Host.Call(c, methodName, value);
@@ -101,6 +102,8 @@ namespace UnityEngine
 			foreach (Transform child in transform.children) child.gameObject.Wake();
 		}
 	}
+
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object
 	{

@@ -16,7 +16,7 @@ public static class Program
 
 	public static void Main()
 	{
-		Console.WriteLine("Commands: key NAME | hold NAME [VALUE] | release NAME | click X Y | hit PART [SPEED] | leave PART | hover PART | unhover PART | move NAME X Y Z | rename NAME NEW | mesh NAME | frames N | wait SECONDS | gui | quit");
+		Console.WriteLine("Commands: key NAME | hold NAME [VALUE] | release NAME | click X Y | hit PART [SPEED] | leave PART | hover PART | unhover PART | move NAME X Y Z | rename NAME NEW | mesh NAME | show NAME | frames N | wait SECONDS | gui | quit");
 		Host.SceneBuilder = Scenes.Build;
 		Host.Load("Intro");
 		Run(60);
@@ -88,6 +88,19 @@ public static class Program
 				Vector3[] points = ext.GetComponent<MeshFilter>().sharedMesh.vertices.Select(v => ext.localToWorldMatrix.MultiplyPoint(v)).ToArray();
 				Func<Func<Vector3, float>, string> range = axis => points.Length == 0 ? "-" : string.Format(CultureInfo.InvariantCulture, "{0:0.##}..{1:0.##}", points.Min(axis), points.Max(axis));
 				Console.WriteLine("  " + words[1] + " Ext" + (ext.GetComponent<Renderer>().enabled ? "" : " (hidden)") + ": " + points.Length + " vertices, x " + range(v => v.x) + ", y " + range(v => v.y) + ", z " + range(v => v.z));
+				return 0;
+			case "show":
+				Transform t = target.transform;
+				Rigidbody body = target.GetComponent<Rigidbody>();
+				Renderer renderer = target.GetComponent<Renderer>();
+				string shown = "  " + words[1] + ": position " + t.position + ", rotation " + t.eulerAngles + ", parent " + ((object)t.parent == null ? "none" : t.parent.name);
+				if (body != null) shown += ", velocity " + body.velocity + (body.isKinematic ? ", kinematic" : ", not kinematic");
+				if (renderer != null && renderer.material != null)
+				{
+					Color c = renderer.material.color;
+					shown += string.Format(CultureInfo.InvariantCulture, ", colour ({0:F2}, {1:F2}, {2:F2}, {3:F2})", c.r, c.g, c.b, c.a);
+				}
+				Console.WriteLine(shown);
 				return 0;
 			case "frames":
 				return (int)Number(words, 1, 1);

@@ -266,8 +266,8 @@ namespace UnityEngine
 		public static void Hit(GameObject ball, GameObject part, float speed)
 		{
 			Vector3 normal = (part.transform.position - ball.transform.position).normalized;
-			Collision toPart = new Collision(ball, normal * speed, new ContactPoint(ball.transform.position, normal));
-			Collision toBall = new Collision(part, -normal * speed, new ContactPoint(ball.transform.position, -normal));
+			Collision toPart = new Collision(ball, normal * speed, new ContactPoint(normal));
+			Collision toBall = new Collision(part, -normal * speed, new ContactPoint(-normal));
 			foreach (string message in new[] { "OnCollisionEnter", "OnCollisionStay" })
 			{
 				part.SendMessage(message, toPart);

@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 		public int GetInstanceID() { return id; }
-		public override string ToString() { return name; }
 
 		static bool Dead(Object o) { return (object)o == null || o.destroyed; }
 		public static implicit operator bool(Object o) { return !Dead(o); }
@@ -50,7 +49,6 @@ namespace UnityEngine
 		internal List<Component> components = new List<Component>();
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -59,7 +57,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 
 		public Component AddComponent(Type type)
 		{
@@ -127,7 +124,7 @@ namespace UnityEngine
 		public static void print(object message) { Console.WriteLine(message); }
 	}
 
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	public class Transform : Component
 	{
@@ -210,11 +207,7 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
-			else rotation = Quaternion.Euler(eulers) * rotation;
-		}
+		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { localRotation = localRotation * Quaternion.Euler(eulers); }
 	}
 
 	public enum ForceMode { Force, Impulse }
@@ -227,7 +220,7 @@ namespace UnityEngine
 		public Vector3 angularVelocity;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public Quaternion rotation { get { return transform.rotation; } }
 
 		static Vector3 Change(Vector3 force, float mass, ForceMode mode) { return force / mass * (mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime); }
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (!isKinematic) velocity = velocity + Change(force, mass, mode); }
@@ -246,8 +239,8 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point, normal;
-		public ContactPoint(Vector3 point, Vector3 normal) { this.point = point; this.normal = normal; }
+		public Vector3 normal;
+		public ContactPoint(Vector3 normal) { this.normal = normal; }
 	}
 
 	// A contact as the host reports it: the other object, its relative velocity and the contacts.
@@ -322,7 +315,6 @@ namespace UnityEngine
 				}
 				return shared;
 			}
-			set { shared = value; owned = true; }
 		}
 	}
 

@@ -61,7 +61,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Prefs[key] = value.ToString(CultureInfo.InvariantCulture); }
 		public static void SetFloat(string key, float value) { Prefs[key] = value.ToString("R", CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { Prefs[key] = value ?? ""; }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 
 		public static int GetInt(string key, int defaultValue = 0)
 		{
@@ -86,7 +85,7 @@ namespace UnityEngine
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
 	}
 
-	public enum KeyCode { None, LeftArrow, RightArrow, Mouse0 }
+	public enum KeyCode { LeftArrow, RightArrow, Mouse0 }
 
 	public static class Input
 	{

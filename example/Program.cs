@@ -21,7 +21,7 @@ public static class Program
 		Host.Load("Intro");
 		Run(60);
 		string line;
-		while (!Host.QuitCalled && (line = Console.ReadLine()) != null)
+		while (!Host.HasQuit && (line = Console.ReadLine()) != null)
 		{
 			string[] words = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) continue;
@@ -36,7 +36,7 @@ public static class Program
 		}
 		// The quit event goes out before the program ends.
 		Host.RunUntil(() => !Host.IsWaiting, 5);
-		if (Host.QuitCalled) Console.WriteLine("the game quit");
+		if (Host.HasQuit) Console.WriteLine("the game quit");
 	}
 
 	static float Number(string[] words, int index, float otherwise)

@@ -11,6 +11,7 @@ public class GUINavegation : MonoBehaviour {
 	private int maxwidth;
 	private int maxheight;
 	private bool isMobile;
+	private bool isQuitting;
 	
 	public virtual void Start () {
 		StartCoroutine(Analytiks.LogEvent("Load Scene"));
@@ -78,7 +79,9 @@ public class GUINavegation : MonoBehaviour {
 	
 	public virtual void OnApplicationQuit () {
 		// Quitting is held back so the quit event and saved prefs can go out first;
-		// SavePrefs(true) then calls Application.Quit itself.
+		// SavePrefs(true) then calls Application.Quit itself, which comes back here and goes through.
+		if(isQuitting) return;
+		isQuitting = true;
 		Application.CancelQuit();
 		StartCoroutine(Analytiks.LogEvent("Quit Game"));
 		SavePrefs(true);

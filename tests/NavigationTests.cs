@@ -177,11 +177,16 @@ public class NavigationTests : GameTest
 		GUISettingss.volumeBG = 0.125f;
 		GUISettingss.tableScores.Add("Jungle_Run|900");
 		GUISettingss.tableScores.Add("Space_Station|50");
+		// The first quit is held back for the event and the prefs; the game's own quit goes through.
 		Host.Quit();
 		Assert.True(Host.QuitCancelled);
-		Assert.True(Host.QuitCalled);
+		Assert.False(Host.HasQuit);
+		Host.Frame();
+		Assert.True(Host.HasQuit);
 		string log = Path.Combine(serverFolder, "events.log");
 		Until(() => File.Exists(log) && File.ReadAllText(log).Contains("\tQuit Game\t1\t1\n"));
+		Host.Frames(3);
+		Assert.Single(File.ReadAllLines(log), l => l.Contains("Quit Game"));
 
 		Restart();
 		Open("Intro");

@@ -2,7 +2,7 @@
 // (Awake when added, Start before the first Update, Update, coroutines, OnGUI, OnDestroy), changes
 // scenes through the host's scene builder, and takes the host's input, clicks and screen size.
 // Unity's rules kept here: a coroutine runs at once up to its first yield, then once a frame after
-// the Updates; Destroy and LoadLevel take effect at the end of the frame; a destroyed object is false.
+// the Updates; Destroy, LoadLevel and Quit take effect at the end of the frame; a destroyed object is false.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,7 +44,9 @@ namespace UnityEngine
 		public static List<Sound> Sounds = new List<Sound>();
 		public static List<string> OpenedUrls = new List<string>();
 		public static List<string> Errors = new List<string>();
-		public static bool QuitCalled, QuitCancelled;
+		// HasQuit: a quit went through (no OnApplicationQuit cancelled it); the game has ended.
+		public static bool HasQuit, QuitCancelled;
+		internal static bool quitAsked;
 
 		public static IEnumerable<GameObject> Live() { return objects.Where(o => !o.destroyed); }
 		public static GameObject Find(string name) { return Live().FirstOrDefault(o => o.name == name); }
@@ -62,7 +64,7 @@ namespace UnityEngine
 			Sounds.Clear();
 			OpenedUrls.Clear();
 			Errors.Clear();
-			QuitCalled = QuitCancelled = false;
+			HasQuit = QuitCancelled = quitAsked = false;
 			Input.axes.Clear();
 			Input.buttons.Clear();
 			Input.keys.Clear();
@@ -147,6 +149,9 @@ namespace UnityEngine
 			Input.down.Clear();
 			Input.up.Clear();
 			EndFrame();
+			if (!quitAsked) return;
+			quitAsked = false;
+			Quit();
 		}
 
 		static void EndFrame()
@@ -276,10 +281,13 @@ namespace UnityEngine
 			part.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
 		}
 
-		// Sends OnApplicationQuit to every object, as the platform does when the player closes the game.
+		// Sends OnApplicationQuit to every object, as the platform does when the player closes the game or,
+		// at the end of the frame, when the game called Application.Quit; the game ends unless one cancels it.
 		public static void Quit()
 		{
+			QuitCancelled = false;
 			foreach (GameObject o in Live().ToList()) o.SendMessage("OnApplicationQuit");
+			HasQuit = !QuitCancelled;
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Host.pendingLevel = name; }
 		public static void OpenURL(string url) { Host.OpenedUrls.Add(url); }
 		public static void CancelQuit() { Host.QuitCancelled = true; }
-		public static void Quit() { Host.QuitCalled = true; }
+		public static void Quit() { Host.quitAsked = true; }
 
 		public static string persistentDataPath
 		{

@@ -229,11 +229,10 @@ public class GUISettingss : MonoBehaviour
                         onlineTableList[i] = tableDownloader.tableList[i].Split(new string[] { "|" }, StringSplitOptions.None)[0];
                         // Each online entry is a "|"-separated record whose first field is the
                         // file name; the last 5 characters of that field are cut off as the
-                        // extension, so "My_Table.table" would become "My_Table". The length used
-                        // is taken before Trim, so a field with surrounding spaces loses fewer
-                        // real characters. A field shorter than 5 characters makes Substring
-                        // throw.
-                        onlineTableList[i] = onlineTableList[i].Trim().Substring(0, onlineTableList[i].Length - 5);
+                        // extension, so "My_Table.table" would become "My_Table". Surrounding
+                        // spaces are trimmed first. A field shorter than 5 characters makes
+                        // Substring throw.
+                        onlineTableList[i] = onlineTableList[i].Trim().Substring(0, onlineTableList[i].Trim().Length - 5);
                         onlineTableList[i] = onlineTableList[i].Replace("_", " ");
                     }
                     // The Online tab stays disabled in OnGUI until at least one online name is
@@ -362,11 +361,10 @@ public class GUISettingss : MonoBehaviour
                 StartCoroutine(GetRating());
             }
         }
-        // The "r" key downloads the current table again. The check compares the constant, not
-        // tableType, so the key works on every tab.
+        // The "r" key downloads the current online table again.
         if (Input.GetKeyDown("r"))
         {
-            if (PinballTable.ONLINE_TYPE != 0)
+            if (tableType == PinballTable.ONLINE_TYPE)
             {
                 StartCoroutine(RedownloadTable());
             }
@@ -453,6 +451,7 @@ public class GUISettingss : MonoBehaviour
                     else
                     {
                         listIndex = 0;
+                        isButtonPressed = false;
                     }
                 }
             }
@@ -491,6 +490,7 @@ public class GUISettingss : MonoBehaviour
                         }
                         tableSliderPos = (float)listIndex;
                         prevTableSliderPos = tableSliderPos;
+                        isButtonPressed = false;
                     }
                 }
             }
@@ -572,6 +572,7 @@ public class GUISettingss : MonoBehaviour
                     else
                     {
                         listIndex = 0;
+                        isButtonPressed = false;
                     }
                 }
             }
@@ -608,6 +609,7 @@ public class GUISettingss : MonoBehaviour
                         }
                         tableSliderPos = (float)listIndex;
                         prevTableSliderPos = tableSliderPos;
+                        isButtonPressed = false;
                     }
                 }
             }
@@ -766,6 +768,7 @@ public class GUISettingss : MonoBehaviour
                 {
                     // Downloaded table data is saved under the underscored name so later lookups
                     // find it offline.
+                    UnityEngine.Object.Destroy(tableImage);
                     tableImage = new Texture2D(200, 150, TextureFormat.ARGB32, mipmap: false);
                     tableImage.LoadImage(table.imageData);
                     isImageLoaded = true;
@@ -789,6 +792,7 @@ public class GUISettingss : MonoBehaviour
                 if (table.LoadOfflineTable())
                 {
                     tableAuthor = "by: " + table.author;
+                    UnityEngine.Object.Destroy(tableImage);
                     tableImage = new Texture2D(200, 150, TextureFormat.ARGB32, mipmap: false);
                     tableImage.LoadImage(table.imageData);
                     isImageLoaded = true;
@@ -811,6 +815,7 @@ public class GUISettingss : MonoBehaviour
                     }
                     if (table.LoadOriginalTable())
                     {
+                        UnityEngine.Object.Destroy(tableImage);
                         tableImage = new Texture2D(200, 150, TextureFormat.ARGB32, mipmap: false);
                         tableImage.LoadImage(table.imageData);
                         tableAuthor = "by: " + table.author;
@@ -1033,8 +1038,7 @@ public class GUISettingss : MonoBehaviour
                 table.tableName = tableTName;
                 table.tableType = tableType;
             }
-            // Original and custom previews replace the texture without destroying the previous
-            // one.
+            UnityEngine.Object.Destroy(tableImage);
             tableImage = new Texture2D(200, 150, TextureFormat.ARGB32, mipmap: false);
             if (table.LoadOriginalTable())
             {
@@ -1065,6 +1069,7 @@ public class GUISettingss : MonoBehaviour
                 table.tableName = tableTName;
                 table.tableType = tableType;
             }
+            UnityEngine.Object.Destroy(tableImage);
             tableImage = new Texture2D(200, 150, TextureFormat.ARGB32, mipmap: false);
             if (table.LoadCustomTable())
             {
@@ -1171,14 +1176,15 @@ public class GUISettingss : MonoBehaviour
     {
         isDownloadingRating = true;
         // The name is captured before the request so that, after the wait, the answer can be
-        // dropped when the selection has moved to another table in the meantime.
+        // dropped when the selection has moved to another table, or past the online list's end, in
+        // the meantime.
         string tableRanking = onlineTableList[listIndex].Replace(" ", "_");
         // The server request carries an MD5 of the table name plus a fixed suffix, sent along with
         // the name.
         hash = Md5.Md5Sum(tableRanking + "RATING_HASH_SALT_PLACEHOLDER");
         getrating = new WWW("http://www.pinball-tables.example/Pinball/GetRating.php?Table=" + tableRanking + "&Hash=" + hash);
         yield return getrating;
-        if (tableRanking.Equals(onlineTableList[listIndex].Replace(" ", "_")))
+        if (listIndex < onlineTableList.Length && tableRanking.Equals(onlineTableList[listIndex].Replace(" ", "_")))
         {
             if (getrating.error != null)
             {

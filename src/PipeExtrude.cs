@@ -1128,6 +1128,8 @@ public class PipeExtrude : MonoBehaviour
 
     public virtual void OnDestroy()
     {
+        Destroy(tempGO1);
+        Destroy(tempGO2);
         i = 0;
         for (; (i < Extensions.get_length((System.Array)(GUISettingss.levelsFilled))); ++i)
         {

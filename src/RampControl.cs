@@ -31,8 +31,8 @@ public class RampControl : MonoBehaviour
 
 	public virtual void Update()
 	{
-		// isReady blocks repeat calls until ChangeText succeeds. If ChangeText throws, isReady
-		// stays false.
+		// isReady blocks repeat calls until ChangeText has run. If ChangeText throws, the old
+		// materials stay until the next change of index.
 		if (myIndex != GUISettingss.tableIndex && isReady)
 		{
 			isReady  = false;
@@ -55,6 +55,7 @@ public class RampControl : MonoBehaviour
         }
         catch (Exception)
         {
+            isReady  = true;
         }
 	}
 

@@ -78,6 +78,11 @@ public class SettingsTablesTests : GameTest
 		Assert.True(Shows("01 - First Table", "Pinball Team"));
 		Click(Button(40, 0));
 		Host.Frames(3);
+		// An arrow at the end of the list moves nothing and leaves the slider working.
+		Click(Host.LastControls.First(c => c.kind == "Slider"));
+		Host.Frames(3);
+		Assert.True(Shows("02 - Second Table", "Pinball Team"));
+		Key("left");
 		Click(Button(40, 1));
 		Host.Frames(3);
 		Assert.True(Shows("02 - Second Table", "Pinball Team"));
@@ -151,6 +156,29 @@ public class SettingsTablesTests : GameTest
 		Until(() => GUISettingss.tableType == PinballTable.ORIGINAL_TYPE);
 		Host.Frames(3);
 		Assert.True(Shows("01 - First Table", "Pinball Team"));
+	}
+
+	// A rating that comes back after the selection went past the online list's end, on a longer list.
+	[Fact]
+	public void RatingAnsweredPastTheOnlineListsEndIsDroppedAndRatingsGoOn()
+	{
+		File.Delete(Path.Combine(serverFolder, "Tables", "Jungle_Run.pinb"));
+		File.Delete(Path.Combine(serverFolder, "Tables", "Space_Station.pinb"));
+		StartServer();
+		OpenSettings();
+		Click(Control("SelectionGrid", "Online"));
+		Until(() => Shows("Haunted Manor", "Ben Carter"));
+		StopServer();
+		TcpListener silent = new TcpListener(IPAddress.Loopback, port);
+		silent.Start();
+		GUISettingss gui = Find("Settings").GetComponent<GUISettingss>();
+		ClickAt(100, 100);
+		Assert.True(gui.isDownloadingRating);
+		Click(Control("SelectionGrid", "Original"));
+		Key("right");
+		silent.Stop();
+		Until(() => !gui.isDownloadingRating);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]

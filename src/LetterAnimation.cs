@@ -45,7 +45,6 @@ public class LetterAnimation : MonoBehaviour
 	{
 		illum=false;
 	}
-	#region I_PREFER_ADDING_FUNCTIONALITY
 	public virtual IEnumerator Animate()
 	{
 		int i=0;
@@ -59,7 +58,6 @@ public class LetterAnimation : MonoBehaviour
 		}
 		
 	}
-	#endregion
 
 	public virtual void Main()
 	{

@@ -43,7 +43,7 @@ public class PipeExtrude : MonoBehaviour
     private int i;
     private int j;
     private int k;
-    private float mutiplier;
+    private float multiplier;
 
     private float tempVal;
     private int tempIVal;
@@ -571,7 +571,7 @@ public class PipeExtrude : MonoBehaviour
 
             // Step length scales with distance. A run of 6 gives 0.7673005 * 1.5 ≈ 1.151 per step,
             // and a run of 10 gives 0.7673005 * 1.25 ≈ 0.959.
-            mutiplier = (theLookUpMag < 8.0F ? theLookUpMag * 0.25F : theLookUpMag * 0.125F);
+            multiplier = (theLookUpMag < 8.0F ? theLookUpMag * 0.25F : theLookUpMag * 0.125F);
             i = 0;
             while ((i < j))
             {
@@ -606,7 +606,7 @@ public class PipeExtrude : MonoBehaviour
                     Vector3 theTempVect3 = tempGO1.transform.eulerAngles;
                     float _3 = theTempVect3.y = theTempVal3;
                     tempGO1.transform.eulerAngles = theTempVect3;
-                    tempGO1.transform.position = (tempGO1.transform.position + tempGO1.transform.forward * theMagnitude * mutiplier);
+                    tempGO1.transform.position = (tempGO1.transform.position + tempGO1.transform.forward * theMagnitude * multiplier);
                     float theTempVal4 = (tempGO1.transform.eulerAngles.y + (11.25F * (((tempIVal % 2) != 0) ? 1 : -1)));
                     Vector3 theTempVect4 = tempGO1.transform.eulerAngles;
                     float _4 = theTempVect4.y = theTempVal4;

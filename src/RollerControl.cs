@@ -17,7 +17,7 @@ public class RollerControl : MonoBehaviour
 
 	private int state;
 
-	private float rotSpeeed;
+	private float rotSpeed;
 
 	private bool isBallIn;
 
@@ -40,7 +40,7 @@ public class RollerControl : MonoBehaviour
 	public RollerControl()
 	{
 		expulsionForce  = 700f;
-		rotSpeeed  = 300f;
+		rotSpeed  = 300f;
 		movSpeed  = 0.5f;
 		timeLimit  = 0.5f;
 		myScore  = 250L;
@@ -60,8 +60,8 @@ public class RollerControl : MonoBehaviour
 			return;
 		
 		// The two rollers spin in opposite directions at 300 degrees per second.
-		roller1.Rotate(Vector3.right * Time.deltaTime * rotSpeeed);
-		roller2.Rotate(- Vector3.right * Time.deltaTime * rotSpeeed);
+		roller1.Rotate(Vector3.right * Time.deltaTime * rotSpeed);
+		roller2.Rotate(- Vector3.right * Time.deltaTime * rotSpeed);
 		if (state == 1)
 		{
 			// The ball moves at 0.5 units per second along the direction fixed at capture. It is
@@ -92,16 +92,16 @@ public class RollerControl : MonoBehaviour
 		}
 	}
 
-	public virtual void OnCollisionEnter( Collision collisioInfo  )
+	public virtual void OnCollisionEnter( Collision collisionInfo  )
 	{
 		// isBallIn stops a second capture while a ball is being pulled in. Only a ball with no
 		// parent is taken and scored.
-		if (!isBallIn && collisioInfo.gameObject.name.Contains("Ball") && state == 0)
+		if (!isBallIn && collisionInfo.gameObject.name.Contains("Ball") && state == 0)
 		{
-			if (collisioInfo.transform.parent == null)
+			if (collisionInfo.transform.parent == null)
 			{
 				isBallIn  = true;
-				theBall  = collisioInfo.rigidbody;
+				theBall  = collisionInfo.rigidbody;
 				theBall.isKinematic  = true;
 				GUIGame.currentScore = GUIGame.currentScore + myScore;
 				theBall.transform.parent  = myTransform;

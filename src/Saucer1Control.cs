@@ -104,17 +104,17 @@ public class Saucer1Control : MonoBehaviour
 		}
 	}
 
-	public virtual void OnCollisionEnter( Collision collisioInfo  )
+	public virtual void OnCollisionEnter( Collision collisionInfo  )
 	{
-		if (collisioInfo.gameObject.name.Contains("Ball"))
+		if (collisionInfo.gameObject.name.Contains("Ball"))
 		{
 			if (state == 0)
 			{
 				// A free ball is captured, set to world y 1, parented to the spinning saucer and
 				// scored.
-				if (collisioInfo.transform.parent == null)
+				if (collisionInfo.transform.parent == null)
 				{
-					theBall  = collisioInfo.rigidbody;
+					theBall  = collisionInfo.rigidbody;
 					theBall.isKinematic  = true;
 					theBall.transform.parent  = myTransform;
 					int newY  = 1;
@@ -131,8 +131,8 @@ public class Saucer1Control : MonoBehaviour
 					randomVect  = UnityEngine.Random.insideUnitCircle;
 					state  = 2;
 					offsetTime  = Time.time;
-					collisioInfo.rigidbody.AddForce( new Vector3( randomVect.x, 0, randomVect.y ) * expellingForce, ForceMode.Impulse );
-					collisioInfo.transform.parent  = null;
+					collisionInfo.rigidbody.AddForce( new Vector3( randomVect.x, 0, randomVect.y ) * expellingForce, ForceMode.Impulse );
+					collisionInfo.transform.parent  = null;
 				}
 			}
 		}

@@ -36,7 +36,7 @@ public class SlingshotControl : MonoBehaviour
 	public virtual void Start()
 	{
 		myAudio  = GetComponent( typeof(AudioSource) ) as AudioSource;
-		myBand  = transform.Find( "SubObstacle" ) as Transform;
+		myBand  = transform.Find( "SubObstacle" );
 	}
 
 	public virtual void Update()

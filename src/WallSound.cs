@@ -8,7 +8,7 @@ public class WallSound : UnityEngine.MonoBehaviour
 	
 	public virtual void Start()
 	{
-		myAudio = (this as UnityEngine.Component).GetComponent<UnityEngine.AudioSource>();
+		myAudio = GetComponent<UnityEngine.AudioSource>();
 	}
 	
 	/// <summary>

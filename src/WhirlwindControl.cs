@@ -26,15 +26,15 @@ public class WhirlwindControl : UnityEngine.MonoBehaviour
 	public WhirlwindControl()
 	{
 		this.rotSpeed = 15F;
-		this.expellingForce = (float)90;
-		this.timeLimit = (float)8;
-		this.myScore = (long)250;
+		this.expellingForce = 90;
+		this.timeLimit = 8;
+		this.myScore = 250L;
 	}
 	
 	public virtual void Start()
 	{
-		this.myAudio = (this as UnityEngine.Component).GetComponent<UnityEngine.AudioSource>();
-		this.myTransform = (this as UnityEngine.Component).transform;
+		this.myAudio = this.GetComponent<UnityEngine.AudioSource>();
+		this.myTransform = this.transform;
 		this.balls = new UnityScript.Lang.Array();
 	}
 	
@@ -44,14 +44,13 @@ public class WhirlwindControl : UnityEngine.MonoBehaviour
 			this.balls.Clear();
 			return;
 		}
-		float num = this.myTransform.rotation.eulerAngles.y + UnityEngine.Time.deltaTime * this.rotSpeed;
-		UnityEngine.Quaternion quaternion = this.myTransform.rotation;
-		UnityEngine.Vector3 eulerAngles = quaternion.eulerAngles;
-		eulerAngles.y = num;
-		quaternion.eulerAngles = eulerAngles;
-		this.myTransform.rotation = quaternion;
-		UnityEngine.Vector3 position2;
-		float y2;
+		float newAngle = this.myTransform.rotation.eulerAngles.y + UnityEngine.Time.deltaTime * this.rotSpeed;
+		UnityEngine.Quaternion newRot = this.myTransform.rotation;
+		UnityEngine.Vector3 newAngles = newRot.eulerAngles;
+		newAngles.y = newAngle;
+		newRot.eulerAngles = newAngles;
+		this.myTransform.rotation = newRot;
+		UnityEngine.Vector3 ballPos;
 		this.i = 0;
 		for (; this.i < this.balls.length; this.i++){
 			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(this.balls[this.i])){
@@ -59,25 +58,24 @@ public class WhirlwindControl : UnityEngine.MonoBehaviour
 			}
 			// Ball names encode "state-time-originalName", so the original name must not contain
 			// "-" or it is cut at the third part.
-			this.ballName = ((this.balls[this.i] as UnityEngine.Rigidbody).name as System.String).Split(new char[]{
-				"-"[0]
+			this.ballName = (this.balls[this.i] as UnityEngine.Rigidbody).name.Split(new char[]{
+				'-'
 			});
 			this.state = UnityScript.Lang.UnityBuiltins.parseInt(this.ballName[0]);
 			if (this.state == 1){
 				this.timer = UnityEngine.Time.time - UnityScript.Lang.UnityBuiltins.parseFloat(this.ballName[1]);
 				// Elapsed time wraps every 60 seconds, so a ball held past 60 plus timeLimit
 				// seconds may not be released until the wrap passes.
-				if (!(this.timer % (float)60 <= this.timeLimit)){
+				if (!(this.timer % 60 <= this.timeLimit)){
 					if ((this.balls[this.i] as UnityEngine.Rigidbody).isKinematic){
 						// The fling direction points horizontally away from the centre; a ball
 						// exactly at the centre gets a zero vector and no push.
 						this.normalPoint = (this.balls[this.i] as UnityEngine.Rigidbody).transform.position - this.myTransform.position;
-						this.normalPoint.y = (float)0;
+						this.normalPoint.y = 0;
 						(this.balls[this.i] as UnityEngine.Rigidbody).transform.parent = null;
-						y2 = 0.52F;
-						position2 = (this.balls[this.i] as UnityEngine.Rigidbody).transform.position;
-						position2.y = y2;
-						(this.balls[this.i] as UnityEngine.Rigidbody).transform.position = position2;
+						ballPos = (this.balls[this.i] as UnityEngine.Rigidbody).transform.position;
+						ballPos.y = 0.52F;
+						(this.balls[this.i] as UnityEngine.Rigidbody).transform.position = ballPos;
 						(this.balls[this.i] as UnityEngine.Rigidbody).isKinematic = false;
 						(this.balls[this.i] as UnityEngine.Rigidbody).AddForce(this.normalPoint.normalized * this.expellingForce, UnityEngine.ForceMode.Impulse);
 						// State 2 marks a flung ball, kept half a second so it cannot be caught
@@ -89,7 +87,7 @@ public class WhirlwindControl : UnityEngine.MonoBehaviour
 			} else{
 				if (this.state == 2){
 					this.timer = UnityEngine.Time.time - UnityScript.Lang.UnityBuiltins.parseFloat(this.ballName[1]);
-					if (!(this.timer % (float)60 <= 0.5F)){
+					if (!(this.timer % 60 <= 0.5F)){
 						(this.balls[this.i] as UnityEngine.Rigidbody).name = this.ballName[2];
 						// Entries are nulled, not removed, so indices stay valid during the loop;
 						// the list is cleared only once all are null.
@@ -121,20 +119,20 @@ public class WhirlwindControl : UnityEngine.MonoBehaviour
 	
 	public virtual void OnCollisionEnter(UnityEngine.Collision collisionInfo)
 	{
-		if ((collisionInfo.gameObject as UnityEngine.GameObject).name.Contains("Ball")){
+		if (collisionInfo.gameObject.name.Contains("Ball")){
 			this.theBall = collisionInfo.rigidbody;
 			this.hasBall = false;
 			this.i = 0;
 			for (; this.i < this.balls.length; this.i++){
 				// Instance IDs keep a held ball from scoring again on repeated collisions.
-				if (Boo.Lang.Runtime.RuntimeServices.ToBool(this.balls[this.i]) && (this.theBall as UnityEngine.Rigidbody).GetInstanceID() == (this.balls[this.i] as UnityEngine.Rigidbody).GetInstanceID()){
+				if (Boo.Lang.Runtime.RuntimeServices.ToBool(this.balls[this.i]) && this.theBall.GetInstanceID() == (this.balls[this.i] as UnityEngine.Rigidbody).GetInstanceID()){
 					this.hasBall = true;
 					break;
 				}
 			}
 			if (!this.hasBall){
 				this.theBall.isKinematic = true;
-				(this.theBall as UnityEngine.Rigidbody).transform.parent = this.myTransform;
+				this.theBall.transform.parent = this.myTransform;
 				this.offsetTime = UnityEngine.Time.time;
 				// Each new catch adds myScore, 250 by default, to the score.
 				GUIGame.currentScore = GUIGame.currentScore + this.myScore;

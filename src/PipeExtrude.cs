@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 using System.Collections;
 using UnityScript.Lang;
@@ -99,36 +98,36 @@ public class PipeExtrude : MonoBehaviour
         sections = new Array();
         sections2 = new Array();
         ringArray = new Array();
-        entranceRenderer = ((((MeshFilter)(entrance).GetComponent(typeof(MeshFilter))) as MeshFilter));
-        turbineRenderer = ((((MeshFilter)(turbine).GetComponent(typeof(MeshFilter))) as MeshFilter));
+        entranceRenderer = entrance.GetComponent(typeof(MeshFilter)) as MeshFilter;
+        turbineRenderer = turbine.GetComponent(typeof(MeshFilter)) as MeshFilter;
         myTransform = transform;
         obstacleTr = myTransform.Find("Ext");
-        myCollider = ((((MeshCollider)(obstacleTr).GetComponent(typeof(MeshCollider))) as MeshCollider));
+        myCollider = obstacleTr.GetComponent(typeof(MeshCollider)) as MeshCollider;
         isInGame = Application.loadedLevelName.Equals("Game");
         myParent = myTransform.parent;
         thePipe = myParent.Find("Pipe_1").gameObject;
-        parentControl = ((((FloorControl)(myParent.parent).GetComponent(typeof(FloorControl))) as FloorControl));
+        parentControl = myParent.parent.GetComponent(typeof(FloorControl)) as FloorControl;
         otherParent = contactTube.parent;
         // The end whose grandparent name lacks "_Out" is the hole-in end. Both ends resolve
         // theElementParent to that end's element, so they read and write the same name.
-        imHoleIn = !((((Component)myParent.parent)).name).Contains("_Out");
+        imHoleIn = !myParent.parent.name.Contains("_Out");
         if (imHoleIn)
         {
-            theElementParent = ((Component)myParent.parent).gameObject;
+            theElementParent = myParent.parent.gameObject;
         }
         else
         {
-            theElementParent = ((Component)otherParent.parent).gameObject;
+            theElementParent = otherParent.parent.gameObject;
         }
-        origName = (((Object)theElementParent)).name;
+        origName = theElementParent.name;
         // Name pieces 4, 5 and 6 hold the curve type, mesh type and level. A name with no more
         // than four pieces has no saved shape.
-        namePieces = ((string[]) origName.Split('*'));
-        if (Extensions.get_length((System.Array)(namePieces)) > 4)
+        namePieces = origName.Split('*');
+        if (namePieces.Length > 4)
         {
-            curveType = ((int)UnityBuiltins.parseInt(((string)namePieces[4])));
-            meshType = ((int)UnityBuiltins.parseInt(((string)namePieces[5])));
-            myLevel = ((int)UnityBuiltins.parseInt(((string)namePieces[6])));
+            curveType = UnityBuiltins.parseInt(namePieces[4]);
+            meshType = UnityBuiltins.parseInt(namePieces[5]);
+            myLevel = UnityBuiltins.parseInt(namePieces[6]);
             // Loading a pipe above the current level raises the global level and marks slot
             // myLevel - 1 as filled.
             if ((GUISettingss.pipeLevel < myLevel))
@@ -156,14 +155,14 @@ public class PipeExtrude : MonoBehaviour
         {
             tempGO.GetComponent<Renderer>().material = myMaterials[5];
             myEntrance.GetComponent<Renderer>().material = myMaterials[5];
-            ((Component)obstacleTr).GetComponent<Renderer>().material = myMaterials[5];
+            obstacleTr.GetComponent<Renderer>().material = myMaterials[5];
             myEntrance.GetComponent<Renderer>().material = myMaterials[5];
         }
         else
         {
             tempGO.GetComponent<Renderer>().material = myMaterials[textType];
             myEntrance.GetComponent<Renderer>().material = myMaterials[textType];
-            ((Component)obstacleTr).GetComponent<Renderer>().material = myMaterials[textType];
+            obstacleTr.GetComponent<Renderer>().material = myMaterials[textType];
             myEntrance.GetComponent<Renderer>().material = myMaterials[textType];
         }
         Destroy(thePipe);
@@ -190,7 +189,7 @@ public class PipeExtrude : MonoBehaviour
                 Vector3 theTempVect = tempGO.transform.position;
                 // transform.position returns a copy, so y is set on the copy and then assigned
                 // back.
-                float _1 = theTempVect.y = theHeight;
+                theTempVect.y = theHeight;
                 tempGO.transform.position = theTempVect;
                 Destroy(thePipeExts[i]);
                 thePipeExts[i] = tempGO;
@@ -201,11 +200,11 @@ public class PipeExtrude : MonoBehaviour
         // segments.
         float heightToAdd = (thePipe.transform.position.y + (myLevel * 2));
         Vector3 theTempVect2 = thePipe.transform.position;
-        float _2 = theTempVect2.y = heightToAdd;
+        theTempVect2.y = heightToAdd;
         thePipe.transform.position = theTempVect2;
         float heightToAdd2 = (myTransform.position.y + (myLevel * 2));
         Vector3 theTempVect3 = myTransform.position;
-        float _3 = theTempVect3.y = heightToAdd2;
+        theTempVect3.y = heightToAdd2;
         myTransform.position = theTempVect3;
         entranceRenderer.sharedMesh = saucerMeshes[meshType];
         turbineRenderer.sharedMesh = turbineMeshes[meshType];
@@ -227,15 +226,15 @@ public class PipeExtrude : MonoBehaviour
             {
                 if ((meshType != 0))
                 {
-                    myCollider.sharedMesh = ((((MeshFilter)(obstacleTr).GetComponent(typeof(MeshFilter))) as MeshFilter)).mesh;
+                    myCollider.sharedMesh = (obstacleTr.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
                 }
-                else if ((((Object)((((MeshFilter)(obstacleTr).GetComponent(typeof(MeshFilter))) as MeshFilter)).mesh)).name.Equals("extruded"))
+                else if ((obstacleTr.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh.name.Equals("extruded"))
                 {
                     myCollider.sharedMesh = tubeRender.newMesh;
                 }
                 else
                 {
-                    myCollider.sharedMesh = ((((MeshFilter)(obstacleTr).GetComponent(typeof(MeshFilter))) as MeshFilter)).mesh;
+                    myCollider.sharedMesh = (obstacleTr.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
                 }
                 myCollider.isTrigger = false;
                 isColTrigger = false;
@@ -260,35 +259,35 @@ public class PipeExtrude : MonoBehaviour
                 DrawAround();
             }
 
-            origName = (((Object)theElementParent)).name;
-            namePieces = ((string[]) origName.Split('*'));
-            if (Extensions.get_length((System.Array)(namePieces)) >= 5)
+            origName = theElementParent.name;
+            namePieces = origName.Split('*');
+            if (namePieces.Length >= 5)
             {
                 // A curve change is handled first. A mesh or texture change in the same frame
                 // waits for the next frame.
-                if (UnityBuiltins.parseInt(((string)namePieces[4])) != curveType)
+                if (UnityBuiltins.parseInt(namePieces[4]) != curveType)
                 {
-                    curveType = ((int)UnityBuiltins.parseInt(((string)namePieces[4])));
+                    curveType = UnityBuiltins.parseInt(namePieces[4]);
                     if (imHoleIn)
                     {
                         StartCoroutine(CallDraw());
                     }
                 }
-                else if (UnityBuiltins.parseInt(((string)namePieces[5])) != meshType || textType != GUISettingss.tableIndex)
+                else if (UnityBuiltins.parseInt(namePieces[5]) != meshType || textType != GUISettingss.tableIndex)
                 {
                     textType = GUISettingss.tableIndex;
-                    meshType = ((int)UnityBuiltins.parseInt(((string)namePieces[5])));
+                    meshType = UnityBuiltins.parseInt(namePieces[5]);
                     tempGO = (GameObject)(Instantiate(pipeCurves[meshType], thePipe.transform.position, thePipe.transform.rotation));
                     if ((meshType == 1))
                     {
                         tempGO.GetComponent<Renderer>().material = myMaterials[5];
-                        ((Component)obstacleTr).GetComponent<Renderer>().material = myMaterials[5];
+                        obstacleTr.GetComponent<Renderer>().material = myMaterials[5];
                         myEntrance.GetComponent<Renderer>().material = myMaterials[5];
                     }
                     else
                     {
                         tempGO.GetComponent<Renderer>().material = myMaterials[textType];
-                        ((Component)obstacleTr).GetComponent<Renderer>().material = myMaterials[textType];
+                        obstacleTr.GetComponent<Renderer>().material = myMaterials[textType];
                         myEntrance.GetComponent<Renderer>().material = myMaterials[textType];
                     }
                     tempGO.transform.parent = myParent;
@@ -314,7 +313,7 @@ public class PipeExtrude : MonoBehaviour
                             // gives +4, +2 and +0, matching the positions set in Start.
                             float theHeight = (tempGO.transform.position.y - ((i + 1) * 2));
                             Vector3 theTempVect = tempGO.transform.position;
-                            float _1 = theTempVect.y = theHeight;
+                            theTempVect.y = theHeight;
                             tempGO.transform.position = theTempVect;
                             // This reuses the array sized in Start. myLevel is not changed after
                             // Start, so the length still matches.
@@ -374,34 +373,34 @@ public class PipeExtrude : MonoBehaviour
             {
                 isParentMoving = true;
                 srcMesh = meshes[meshType];
-                ((Component)obstacleTr).GetComponent<Renderer>().enabled = true;
+                obstacleTr.GetComponent<Renderer>().enabled = true;
                 precomputedEdges = MeshExtrusion.BuildManifoldEdges(srcMesh);
                 rings = GameObject.FindGameObjectsWithTag("Ring");
                 i = 0;
-                while ((i < Extensions.get_length((System.Array)(rings))))
+                while (i < rings.Length)
                 {
                     // Ring names are the instance name followed by '*' and the level, as set where
                     // rings are placed below, so piece 1 is the level.
-                    tempRingName = ((string[]) (((Object)rings[i]).name).Split('*'));
+                    tempRingName = rings[i].name.Split('*');
 
-                    if (UnityBuiltins.parseInt(((string) tempRingName[1])) == myLevel)
+                    if (UnityBuiltins.parseInt(tempRingName[1]) == myLevel)
                     {
                         Destroy(rings[i]);
                     }
 
                     ++i;
                 }
-                (((MeshFilter)(((Component)(contactTube).Find("Ext"))).GetComponent(typeof(MeshFilter)))).sharedMesh = meshes[meshType];
-                ((Component)contactTube).transform.localRotation = Quaternion.identity;
-                (((MeshCollider)(((Component)(contactTube).Find("Ext"))).GetComponent(typeof(MeshCollider)))).sharedMesh = meshes[meshType];
-                ((Component)(contactTube).Find("Ext")).GetComponent<Renderer>().enabled = false;
+                (contactTube.Find("Ext").GetComponent(typeof(MeshFilter)) as MeshFilter).sharedMesh = meshes[meshType];
+                contactTube.transform.localRotation = Quaternion.identity;
+                (contactTube.Find("Ext").GetComponent(typeof(MeshCollider)) as MeshCollider).sharedMesh = meshes[meshType];
+                contactTube.Find("Ext").GetComponent<Renderer>().enabled = false;
 
             }
             // Rings placed by this component on the previous rebuild are destroyed before new ones
             // are placed.
             rings = (GameObject[])(ringArray.ToBuiltin(typeof(GameObject)));
             i = 0;
-            for (; (i < Extensions.get_length((System.Array)(rings))); ++i)
+            for (; i < rings.Length; ++i)
             {
                 Destroy(rings[i]);
             }
@@ -418,11 +417,11 @@ public class PipeExtrude : MonoBehaviour
             }
             else
             {
-                sections.Add((object)(((worldToLocal * Matrix4x4.TRS(contactTube.position, Quaternion.LookRotation(contactTube.forward, Vector3.up), Vector3.one)))));
+                sections.Add(worldToLocal * Matrix4x4.TRS(contactTube.position, Quaternion.LookRotation(contactTube.forward, Vector3.up), Vector3.one));
             }
-            tempGO1.transform.position = ((Component)contactTube).transform.position;
-            tempGO1.transform.rotation = ((Component)contactTube).transform.rotation;
-            theLookUp = (myTransform.position - ((Component)contactTube).transform.position);
+            tempGO1.transform.position = contactTube.transform.position;
+            tempGO1.transform.rotation = contactTube.transform.rotation;
+            theLookUp = myTransform.position - contactTube.transform.position;
             // There is one section per whole unit of distance. A distance of 5.6 gives 5 unit
             // steps, so 7 sections counting both ends.
             intMag = Mathf.FloorToInt(theLookUp.magnitude);
@@ -435,8 +434,8 @@ public class PipeExtrude : MonoBehaviour
                 if ((((meshType == 1) && ((i % 3) == 1))))
                 {
                     tempRing = (GameObject)(Instantiate(ring, tempGO1.transform.position, tempGO1.transform.rotation));
-                    ((Object)tempRing).name = (RuntimeServices.op_Addition(((Object)tempRing).name, RuntimeServices.op_Addition("*", ((myLevel).ToString()))));
-                    ringArray.Add((object)(tempRing));
+                    tempRing.name = tempRing.name + "*" + myLevel.ToString();
+                    ringArray.Add(tempRing);
                     (ringArray[(ringArray.length - 1)] as GameObject).transform.parent = myParent;
                 }
                 if ((meshType == 0))
@@ -445,7 +444,7 @@ public class PipeExtrude : MonoBehaviour
                 }
                 else
                 {
-                    sections.Add((object)(((worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one)))));
+                    sections.Add(worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one));
                 }
                 ++i;
             }
@@ -454,13 +453,13 @@ public class PipeExtrude : MonoBehaviour
                 // The end section faces -forward, back along the run, so it matches the direction
                 // of travel from contactTube.
                 tubeRender.AddPoint(myTransform.InverseTransformPoint(myTransform.position), Quaternion.LookRotation(myTransform.InverseTransformDirection(-myTransform.forward), Vector3.up));
-                tubeRender.BuildTube((((MeshFilter)(((Component)(obstacleTr)).GetComponent(typeof(MeshFilter)))) as MeshFilter).mesh);
+                tubeRender.BuildTube((obstacleTr.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh);
             }
             else
             {
-                sections.Add((object)(((worldToLocal * Matrix4x4.TRS(myTransform.position, Quaternion.LookRotation(-myTransform.forward, Vector3.up), Vector3.one)))));
+                sections.Add(worldToLocal * Matrix4x4.TRS(myTransform.position, Quaternion.LookRotation(-myTransform.forward, Vector3.up), Vector3.one));
                 finalSections = (Matrix4x4[])(sections.ToBuiltin(typeof(Matrix4x4)));
-                MeshExtrusion.ExtrudeMesh(srcMesh, (((MeshFilter)(((Component)(obstacleTr)).GetComponent(typeof(MeshFilter)))) as MeshFilter).mesh, 
+                MeshExtrusion.ExtrudeMesh(srcMesh, (obstacleTr.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh, 
                     finalSections, 
                     precomputedEdges, 
                     invertFaces);
@@ -473,14 +472,14 @@ public class PipeExtrude : MonoBehaviour
             // shape back into the element name.
             isParentMoving = false;
 
-            origName = (((Object)theElementParent)).name;
-            namePieces = ((string[]) (origName).Split('*'));
-            if (Extensions.get_length((System.Array)(namePieces)) >= 4)
+            origName = theElementParent.name;
+            namePieces = origName.Split('*');
+            if (namePieces.Length >= 4)
             {
                 // The name is rebuilt from the first four '*' pieces followed by curveType,
                 // meshType and myLevel. Any further pieces are dropped.
-                origName = ((string)RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((string) namePieces[0]), "*"), ((string) namePieces[1])), "*"), ((string) namePieces[2])), "*"), ((string) namePieces[3])), "*"), curveType.ToString()), "*"), meshType.ToString()), "*"), myLevel.ToString()));
-                ((Object)theElementParent).name = origName;
+                origName = namePieces[0] + "*" + namePieces[1] + "*" + namePieces[2] + "*" + namePieces[3] + "*" + curveType.ToString() + "*" + meshType.ToString() + "*" + myLevel.ToString();
+                theElementParent.name = origName;
             }
         }
     }
@@ -506,30 +505,30 @@ public class PipeExtrude : MonoBehaviour
             {
                 isParentMoving = true;
                 srcMesh = meshes[meshType];
-                ((Component)obstacleTr).GetComponent<Renderer>().enabled = true;
+                obstacleTr.GetComponent<Renderer>().enabled = true;
                 precomputedEdges = MeshExtrusion.BuildManifoldEdges(srcMesh);
                 rings = GameObject.FindGameObjectsWithTag("Ring");
                 i = 0;
-                while ((i < Extensions.get_length((System.Array)(rings))))
+                while (i < rings.Length)
                 {
 
-                    tempRingName = ((string[]) (((Object)rings[i]).name).Split('*'));
+                    tempRingName = rings[i].name.Split('*');
 
-                    if (UnityBuiltins.parseInt(((string) tempRingName[1])) == myLevel)
+                    if (UnityBuiltins.parseInt(tempRingName[1]) == myLevel)
                     {
                         Destroy(rings[i]);
                     }
 
                     ++i;
                 }
-                (((MeshFilter)(((Component)(contactTube).Find("Ext"))).GetComponent(typeof(MeshFilter)))).sharedMesh = meshes[meshType];
-                ((Component)contactTube).transform.localRotation = Quaternion.identity;
-                (((MeshCollider)(((Component)(contactTube).Find("Ext"))).GetComponent(typeof(MeshCollider)))).sharedMesh = meshes[meshType];
-                ((Component)(contactTube).Find("Ext")).GetComponent<Renderer>().enabled = false;
+                (contactTube.Find("Ext").GetComponent(typeof(MeshFilter)) as MeshFilter).sharedMesh = meshes[meshType];
+                contactTube.transform.localRotation = Quaternion.identity;
+                (contactTube.Find("Ext").GetComponent(typeof(MeshCollider)) as MeshCollider).sharedMesh = meshes[meshType];
+                contactTube.Find("Ext").GetComponent<Renderer>().enabled = false;
             }
             rings = ((GameObject[]) (ringArray.ToBuiltin(typeof(GameObject))));
             i = 0;
-            for (; (i < Extensions.get_length((System.Array)(rings))); ++i)
+            for (; i < rings.Length; ++i)
             {
                 Destroy(rings[i]);
             }
@@ -543,14 +542,14 @@ public class PipeExtrude : MonoBehaviour
             // sideways. Under 8 units, myParent turns the other way (-90).
             float theTempVal = (otherParent.eulerAngles.y + 90.0F);
             Vector3 theTempVect = otherParent.eulerAngles;
-            float _1 = theTempVect.y = theTempVal;
+            theTempVect.y = theTempVal;
             otherParent.eulerAngles = theTempVect;
 
             myParent.LookAt(otherParent);
 
             float theTempVal2 = (myParent.eulerAngles.y + ((theLookUpMag < 8.0F ? -90.0F : 90.0F)));
             Vector3 theTempVect2 = myParent.eulerAngles;
-            float _2 = theTempVect2.y = theTempVal2;
+            theTempVect2.y = theTempVal2;
             myParent.eulerAngles = theTempVect2;
             worldToLocal = (myTransform.worldToLocalMatrix);
             if ((meshType == 0))
@@ -559,10 +558,10 @@ public class PipeExtrude : MonoBehaviour
             }
             else
             {
-                sections.Add((object)(((worldToLocal * Matrix4x4.TRS(contactTube.position, Quaternion.LookRotation(contactTube.forward, Vector3.up), Vector3.one)))));
+                sections.Add(worldToLocal * Matrix4x4.TRS(contactTube.position, Quaternion.LookRotation(contactTube.forward, Vector3.up), Vector3.one));
             }
-            tempGO1.transform.position = ((Component)contactTube).transform.position;
-            tempGO1.transform.rotation = ((Component)contactTube).transform.rotation;
+            tempGO1.transform.position = contactTube.transform.position;
+            tempGO1.transform.rotation = contactTube.transform.rotation;
             tempVal = 0;
 
             // Runs under 8 units use 7 points. Longer runs use 17, with steps 8 and 9 as 2-unit
@@ -596,20 +595,20 @@ public class PipeExtrude : MonoBehaviour
                     if ((((meshType == 1) && ((i % 3) == 1))))
                     {
                         tempRing = (GameObject)(Instantiate(ring, tempGO1.transform.position, tempGO1.transform.rotation));
-                        ((Object)tempRing).name = (RuntimeServices.op_Addition(((Object)tempRing).name, RuntimeServices.op_Addition("*", ((myLevel).ToString()))));
-                        ringArray.Add((object)(tempRing));
+                        tempRing.name = tempRing.name + "*" + myLevel.ToString();
+                        ringArray.Add(tempRing);
                         (ringArray[(ringArray.length - 1)] as GameObject).transform.parent = myParent;
                     }
                     // Half of each 22.5 degree turn comes before the move and half after, so the
                     // step runs along the mid heading.
                     float theTempVal3 = (tempGO1.transform.eulerAngles.y + (11.25F * (((tempIVal % 2) != 0) ? 1 : -1)));
                     Vector3 theTempVect3 = tempGO1.transform.eulerAngles;
-                    float _3 = theTempVect3.y = theTempVal3;
+                    theTempVect3.y = theTempVal3;
                     tempGO1.transform.eulerAngles = theTempVect3;
                     tempGO1.transform.position = (tempGO1.transform.position + tempGO1.transform.forward * theMagnitude * multiplier);
                     float theTempVal4 = (tempGO1.transform.eulerAngles.y + (11.25F * (((tempIVal % 2) != 0) ? 1 : -1)));
                     Vector3 theTempVect4 = tempGO1.transform.eulerAngles;
-                    float _4 = theTempVect4.y = theTempVal4;
+                    theTempVect4.y = theTempVal4;
                     tempGO1.transform.eulerAngles = theTempVect4;
                 }
                 if ((meshType == 0))
@@ -618,20 +617,20 @@ public class PipeExtrude : MonoBehaviour
                 }
                 else
                 {
-                    sections.Add((object)(((worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one)))));
+                    sections.Add(worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one));
                 }
                 ++i;
             }
             if ((meshType == 0))
             {
                 tubeRender.AddPoint(myTransform.InverseTransformPoint(myTransform.position), Quaternion.LookRotation(myTransform.InverseTransformDirection(-myTransform.forward), Vector3.up));
-                tubeRender.BuildTube((((MeshFilter)(((Component)(obstacleTr)).GetComponent(typeof(MeshFilter)))) as MeshFilter).mesh);
+                tubeRender.BuildTube((obstacleTr.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh);
             }
             else
             {
-                sections.Add((object)(((worldToLocal * Matrix4x4.TRS(myTransform.position, Quaternion.LookRotation(-myTransform.forward, Vector3.up), Vector3.one)))));
+                sections.Add(worldToLocal * Matrix4x4.TRS(myTransform.position, Quaternion.LookRotation(-myTransform.forward, Vector3.up), Vector3.one));
                 finalSections = (Matrix4x4[])(sections.ToBuiltin(typeof(Matrix4x4)));
-                MeshExtrusion.ExtrudeMesh(srcMesh, (((MeshFilter)(((Component)(obstacleTr)).GetComponent(typeof(MeshFilter)))) as MeshFilter).mesh, 
+                MeshExtrusion.ExtrudeMesh(srcMesh, (obstacleTr.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh, 
                     finalSections, 
                     precomputedEdges, 
                     invertFaces);
@@ -641,13 +640,13 @@ public class PipeExtrude : MonoBehaviour
         else if (isParentMoving)
         {
             isParentMoving = false;
-            origName = (((Object)theElementParent)).name;
-            namePieces = ((string[]) (origName).Split('*'));
-            if (Extensions.get_length((System.Array)(namePieces)) >= 4)
+            origName = theElementParent.name;
+            namePieces = origName.Split('*');
+            if (namePieces.Length >= 4)
             {
 
-                origName = ((string)RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((string) namePieces[0]), "*"), ((string) namePieces[1])), "*"), ((string) namePieces[2])), "*"), ((string) namePieces[3])), "*"), curveType.ToString()), "*"), meshType.ToString()), "*"), myLevel.ToString()));
-                ((Object)theElementParent).name = origName;
+                origName = namePieces[0] + "*" + namePieces[1] + "*" + namePieces[2] + "*" + namePieces[3] + "*" + curveType.ToString() + "*" + meshType.ToString() + "*" + myLevel.ToString();
+                theElementParent.name = origName;
             }
         }
     }
@@ -678,7 +677,7 @@ public class PipeExtrude : MonoBehaviour
             sections2.Clear();
             rings = ((GameObject[]) (ringArray.ToBuiltin(typeof(GameObject))));
             i = 0;
-            for (; (i < Extensions.get_length((System.Array)(rings))); ++i)
+            for (; i < rings.Length; ++i)
             {
                 Destroy(rings[i]);
             }
@@ -687,27 +686,27 @@ public class PipeExtrude : MonoBehaviour
             {
                 isParentMoving = true;
                 srcMesh = meshes[meshType];
-                ((Component)obstacleTr).GetComponent<Renderer>().enabled = true;
+                obstacleTr.GetComponent<Renderer>().enabled = true;
                 precomputedEdges = MeshExtrusion.BuildManifoldEdges(srcMesh);
 
                 rings = GameObject.FindGameObjectsWithTag("Ring");
                 i = 0;
-                while ((i < Extensions.get_length((System.Array)(rings))))
+                while (i < rings.Length)
                 {
 
-                    tempRingName = ((string[]) (((Object)rings[i]).name).Split('*'));
+                    tempRingName = rings[i].name.Split('*');
 
-                    if (UnityBuiltins.parseInt(((string) tempRingName[1])) == myLevel)
+                    if (UnityBuiltins.parseInt(tempRingName[1]) == myLevel)
                     {
                         Destroy(rings[i]);
                     }
 
                     ++i;
                 }
-                (((MeshFilter)(((Component)(contactTube).Find("Ext"))).GetComponent(typeof(MeshFilter)))).sharedMesh = meshes[meshType];
-                ((Component)contactTube).transform.localRotation = Quaternion.identity;
-                (((MeshCollider)(((Component)(contactTube).Find("Ext"))).GetComponent(typeof(MeshCollider)))).sharedMesh = meshes[meshType];
-                ((Component)(contactTube).Find("Ext")).GetComponent<Renderer>().enabled = false;
+                (contactTube.Find("Ext").GetComponent(typeof(MeshFilter)) as MeshFilter).sharedMesh = meshes[meshType];
+                contactTube.transform.localRotation = Quaternion.identity;
+                (contactTube.Find("Ext").GetComponent(typeof(MeshCollider)) as MeshCollider).sharedMesh = meshes[meshType];
+                contactTube.Find("Ext").GetComponent<Renderer>().enabled = false;
             }
             // sign is +1 when myParent is left of otherParent in x and -1 when it is right. With
             // equal x the previous value is kept.
@@ -777,11 +776,11 @@ public class PipeExtrude : MonoBehaviour
                 }
                 float theTempVal = (otherParent.eulerAngles.y - (theAngle * sign));
                 Vector3 theTempVect = otherParent.eulerAngles;
-                float _1 = theTempVect.y = theTempVal;
+                theTempVect.y = theTempVal;
                 otherParent.eulerAngles = theTempVect;
             }
-            tempGO1.transform.position = ((Component)contactTube).transform.position;
-            tempGO1.transform.rotation = ((Component)contactTube).transform.rotation;
+            tempGO1.transform.position = contactTube.transform.position;
+            tempGO1.transform.rotation = contactTube.transform.rotation;
 
             worldToLocal = (myTransform.worldToLocalMatrix);
             if ((meshType == 0))
@@ -790,7 +789,7 @@ public class PipeExtrude : MonoBehaviour
             }
             else
             {
-                sections.Add((object)(((worldToLocal * Matrix4x4.TRS(contactTube.position, Quaternion.LookRotation(contactTube.forward, Vector3.up), Vector3.one)))));
+                sections.Add(worldToLocal * Matrix4x4.TRS(contactTube.position, Quaternion.LookRotation(contactTube.forward, Vector3.up), Vector3.one));
             }
             i = 0;
             while ((i < intMag))
@@ -799,8 +798,8 @@ public class PipeExtrude : MonoBehaviour
                 if ((((meshType == 1) && ((i % 3) == 1))))
                 {
                     tempRing = (GameObject)(Instantiate(ring, tempGO1.transform.position, tempGO1.transform.rotation));
-                    ((Object)tempRing).name = (RuntimeServices.op_Addition(((Object)tempRing).name, RuntimeServices.op_Addition("*", ((myLevel).ToString()))));
-                    ringArray.Add((object)(tempRing));
+                    tempRing.name = tempRing.name + "*" + myLevel.ToString();
+                    ringArray.Add(tempRing);
                     (ringArray[(ringArray.length - 1)] as GameObject).transform.parent = myParent;
                 }
                 if ((meshType == 0))
@@ -809,7 +808,7 @@ public class PipeExtrude : MonoBehaviour
                 }
                 else
                 {
-                    sections.Add((object)(((worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one)))));
+                    sections.Add(worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one));
                 }
                 ++i;
             }
@@ -824,7 +823,7 @@ public class PipeExtrude : MonoBehaviour
             }
             else
             {
-                sections.Add((object)(((worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one)))));
+                sections.Add(worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one));
             }
             // The bend covers whatever is left of 90 degrees after theAngle, in 22.5 degree
             // chunks. With theAngle 0 the loop runs three times (90, 67.5 and 45 remain), and the
@@ -836,20 +835,20 @@ public class PipeExtrude : MonoBehaviour
                 // therefore sits on the chord of the arc and leaves facing the full new heading.
                 float theRotY = (tempGO1.transform.eulerAngles.y - (11.25F * sign));
                 Vector3 theTempVect2 = tempGO1.transform.eulerAngles;
-                float _2 = theTempVect2.y = theRotY;
+                theTempVect2.y = theRotY;
                 tempGO1.transform.eulerAngles = theTempVect2;
                 tempGO1.transform.position = (tempGO1.transform.position + tempGO1.transform.forward * theMagnitude);
 
                 float theRotY2 = (tempGO1.transform.eulerAngles.y - (11.25F * sign));
                 Vector3 theTempVect3 = tempGO1.transform.eulerAngles;
-                float _3 = theTempVect3.y = theRotY2;
+                theTempVect3.y = theRotY2;
                 tempGO1.transform.eulerAngles = theTempVect3;
 
                 if ((((meshType == 1) && ((i % 3) == 1))))
                 {
                     tempRing = (GameObject)(Instantiate(ring, tempGO1.transform.position, tempGO1.transform.rotation));
-                    ((Object)tempRing).name = (RuntimeServices.op_Addition(((Object)tempRing).name, RuntimeServices.op_Addition("*", ((myLevel).ToString()))));
-                    ringArray.Add((object)(tempRing));
+                    tempRing.name = tempRing.name + "*" + myLevel.ToString();
+                    ringArray.Add(tempRing);
                     (ringArray[(ringArray.length - 1)] as GameObject).transform.parent = myParent;
                 }
                 if ((meshType == 0))
@@ -858,7 +857,7 @@ public class PipeExtrude : MonoBehaviour
                 }
                 else
                 {
-                    sections.Add((object)(((worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one)))));
+                    sections.Add(worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one));
                 }
                 theAngle2 -= 22.5F;
             }
@@ -866,12 +865,12 @@ public class PipeExtrude : MonoBehaviour
             // same step length.
             float theRotY3 = (tempGO1.transform.eulerAngles.y - ((theAngle2 * 0.5F) * sign));
             Vector3 theTempVect4 = tempGO1.transform.eulerAngles;
-            float _4 = theTempVect4.y = theRotY3;
+            theTempVect4.y = theRotY3;
             tempGO1.transform.eulerAngles = theTempVect4;
             tempGO1.transform.position = (tempGO1.transform.position + tempGO1.transform.forward * theMagnitude);
             float theRotY4 = ((tempGO1.transform.eulerAngles.y - ((theAngle2 * 0.5F) * sign)));
             Vector3 theTempVect5 = tempGO1.transform.eulerAngles;
-            float _5 = theTempVect5.y = theRotY4;
+            theTempVect5.y = theRotY4;
             tempGO1.transform.eulerAngles = theTempVect5;
             if ((meshType == 0))
             {
@@ -879,7 +878,7 @@ public class PipeExtrude : MonoBehaviour
             }
             else
             {
-                sections.Add((object)(((worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one)))));
+                sections.Add(worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one));
             }
             // This walks 2-unit steps while more than 2 units of z remain to 12. The count comes
             // from the starting z and is not rechecked against the cursor. From z 5, the remaining
@@ -888,12 +887,12 @@ public class PipeExtrude : MonoBehaviour
             i = 0;
             while ((tempVal - 2 > 0))
             {
-                tempGO1.transform.position = (tempGO1.transform.position + (tempGO1.transform.forward * (float) 2));
+                tempGO1.transform.position = tempGO1.transform.position + tempGO1.transform.forward * 2;
                 if ((((meshType == 1) && ((i % 3) == 1))))
                 {
                     tempRing = (GameObject)(Instantiate(ring, tempGO1.transform.position, tempGO1.transform.rotation));
-                    ((Object)tempRing).name = (RuntimeServices.op_Addition(((Object)tempRing).name, RuntimeServices.op_Addition("*", ((myLevel).ToString()))));
-                    ringArray.Add((object)(tempRing));
+                    tempRing.name = tempRing.name + "*" + myLevel.ToString();
+                    ringArray.Add(tempRing);
                     (ringArray[(ringArray.length - 1)] as GameObject).transform.parent = myParent;
                 }
 
@@ -903,7 +902,7 @@ public class PipeExtrude : MonoBehaviour
                 }
                 else
                 {
-                    sections.Add((object)(((worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one)))));
+                    sections.Add(worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one));
                 }
                 tempVal -= 2;
                 ++i;
@@ -946,7 +945,7 @@ public class PipeExtrude : MonoBehaviour
                 }
                 float theTempVal2 = (myParent.eulerAngles.y + (theAngle * sign));
                 Vector3 theTempVect6 = myParent.eulerAngles;
-                float _6 = theTempVect6.y = theTempVal2;
+                theTempVect6.y = theTempVal2;
                 myParent.eulerAngles = theTempVect6;
             }
             tempGO2.transform.position = myTransform.position;
@@ -964,7 +963,7 @@ public class PipeExtrude : MonoBehaviour
                 // Sections for the myParent half are prepended, so sections2 ends up ordered from
                 // the far end back to myTransform. Concatenated after sections at the end, the
                 // whole list runs from contactTube to myTransform in one direction.
-                sections2.Unshift(((worldToLocal * Matrix4x4.TRS(myTransform.position, Quaternion.LookRotation(-myTransform.forward, Vector3.up), Vector3.one))), new object[0]);
+                sections2.Unshift(worldToLocal * Matrix4x4.TRS(myTransform.position, Quaternion.LookRotation(-myTransform.forward, Vector3.up), Vector3.one));
             }
             i = 0;
             while ((i < intMag))
@@ -973,8 +972,8 @@ public class PipeExtrude : MonoBehaviour
                 if ((((meshType == 1) && ((i % 3) == 1))))
                 {
                     tempRing = (GameObject)(Instantiate(ring, tempGO2.transform.position, tempGO2.transform.rotation));
-                    ((Object)tempRing).name = (RuntimeServices.op_Addition(((Object)tempRing).name, RuntimeServices.op_Addition("*", ((myLevel).ToString()))));
-                    ringArray.Add((object)(tempRing));
+                    tempRing.name = tempRing.name + "*" + myLevel.ToString();
+                    ringArray.Add(tempRing);
                     (ringArray[(ringArray.length - 1)] as GameObject).transform.parent = myParent;
                 }
                 if ((meshType == 0))
@@ -983,7 +982,7 @@ public class PipeExtrude : MonoBehaviour
                 }
                 else
                 {
-                    sections2.Unshift(((worldToLocal * Matrix4x4.TRS(tempGO2.transform.position, Quaternion.LookRotation(-tempGO2.transform.forward, Vector3.up), Vector3.one))), new object[0]);
+                    sections2.Unshift(worldToLocal * Matrix4x4.TRS(tempGO2.transform.position, Quaternion.LookRotation(-tempGO2.transform.forward, Vector3.up), Vector3.one));
                 }
                 ++i;
             }
@@ -994,25 +993,25 @@ public class PipeExtrude : MonoBehaviour
             }
             else
             {
-                sections2.Unshift(((worldToLocal * Matrix4x4.TRS(tempGO2.transform.position, Quaternion.LookRotation(-tempGO2.transform.forward, Vector3.up), Vector3.one))), new object[0]);
+                sections2.Unshift(worldToLocal * Matrix4x4.TRS(tempGO2.transform.position, Quaternion.LookRotation(-tempGO2.transform.forward, Vector3.up), Vector3.one));
             }
             theAngle2 = (90.0F - theAngle);
             while ((theAngle2 - 22.5F > 0))
             {
                 float theRotY5 = (tempGO2.transform.eulerAngles.y + (11.25F * sign));
                 Vector3 theTempVect7 = tempGO2.transform.eulerAngles;
-                float _7 = theTempVect7.y = theRotY5;
+                theTempVect7.y = theRotY5;
                 tempGO2.transform.eulerAngles = theTempVect7;
                 tempGO2.transform.position = (tempGO2.transform.position + tempGO2.transform.forward * theMagnitude);
                 float theRotY6 = (tempGO2.transform.eulerAngles.y + (11.25F * sign));
                 Vector3 theTempVect8 = tempGO2.transform.eulerAngles;
-                float _8 = theTempVect8.y = theRotY6;
+                theTempVect8.y = theRotY6;
                 tempGO2.transform.eulerAngles = theTempVect8;
                 if ((((meshType == 1) && ((i % 3) == 1))))
                 {
                     tempRing = (GameObject)(Instantiate(ring, tempGO2.transform.position, tempGO2.transform.rotation));
-                    ((Object)tempRing).name = (RuntimeServices.op_Addition(((Object)tempRing).name, RuntimeServices.op_Addition("*", ((myLevel).ToString()))));
-                    ringArray.Add((object)(tempRing));
+                    tempRing.name = tempRing.name + "*" + myLevel.ToString();
+                    ringArray.Add(tempRing);
                     (ringArray[(ringArray.length - 1)] as GameObject).transform.parent = myParent;
                 }
                 if ((meshType == 0))
@@ -1021,18 +1020,18 @@ public class PipeExtrude : MonoBehaviour
                 }
                 else
                 {
-                    sections2.Unshift(((worldToLocal * Matrix4x4.TRS(tempGO2.transform.position, Quaternion.LookRotation(-tempGO2.transform.forward, Vector3.up), Vector3.one))), new object[0]);
+                    sections2.Unshift(worldToLocal * Matrix4x4.TRS(tempGO2.transform.position, Quaternion.LookRotation(-tempGO2.transform.forward, Vector3.up), Vector3.one));
                 }
                 theAngle2 -= 22.5F;
             }
             float theRotY7 = (tempGO2.transform.eulerAngles.y + ((theAngle2 * 0.5F) * sign));
             Vector3 theTempVect9 = tempGO2.transform.eulerAngles;
-            float _9 = theTempVect9.y = theRotY7;
+            theTempVect9.y = theRotY7;
             tempGO2.transform.eulerAngles = theTempVect9;
             tempGO2.transform.position = (tempGO2.transform.position + tempGO2.transform.forward * theMagnitude);
             float theRotY8 = (tempGO2.transform.eulerAngles.y + ((theAngle2 * 0.5F) * sign));
             Vector3 theTempVect10 = tempGO2.transform.eulerAngles;
-            float _10 = theTempVect10.y = theRotY8;
+            theTempVect10.y = theRotY8;
             tempGO2.transform.eulerAngles = theTempVect10;
 
             if ((meshType == 0))
@@ -1041,19 +1040,19 @@ public class PipeExtrude : MonoBehaviour
             }
             else
             {
-                sections2.Unshift(((worldToLocal * Matrix4x4.TRS(tempGO2.transform.position, Quaternion.LookRotation(-tempGO2.transform.forward, Vector3.up), Vector3.one))), new object[0]);
+                sections2.Unshift(worldToLocal * Matrix4x4.TRS(tempGO2.transform.position, Quaternion.LookRotation(-tempGO2.transform.forward, Vector3.up), Vector3.one));
             }
             // Each step swings the cursor 7.5 degrees around the centre point (0, contactTube
             // height, 12) and turns its facing with it. 24 steps cover 180 degrees.
             i = 0;
             while ((i < upperIVal))
             {
-                tempGO1.transform.RotateAround(new Vector3(0, ((Component)contactTube).transform.position.y, 12.0F), Vector3.up, (7.5f * -sign));
+                tempGO1.transform.RotateAround(new Vector3(0, contactTube.transform.position.y, 12.0F), Vector3.up, (7.5f * -sign));
                 if ((((meshType == 1) && ((i % 3) == 1))))
                 {
                     tempRing = (GameObject)(Instantiate(ring, tempGO1.transform.position, tempGO1.transform.rotation));
-                    ((Object)tempRing).name = (RuntimeServices.op_Addition(((Object)tempRing).name, RuntimeServices.op_Addition("*", ((myLevel).ToString()))));
-                    ringArray.Add((object)(tempRing));
+                    tempRing.name = tempRing.name + "*" + myLevel.ToString();
+                    ringArray.Add(tempRing);
                     (ringArray[(ringArray.length - 1)] as GameObject).transform.parent = myParent;
                 }
                 if ((meshType == 0))
@@ -1062,7 +1061,7 @@ public class PipeExtrude : MonoBehaviour
                 }
                 else
                 {
-                    sections.Add((object)(((worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one)))));
+                    sections.Add(worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one));
                 }
                 ++i;
             }
@@ -1079,8 +1078,8 @@ public class PipeExtrude : MonoBehaviour
                 if ((((meshType == 1) && ((i % 3) == 1))))
                 {
                     tempRing = (GameObject)(Instantiate(ring, tempGO1.transform.position, tempGO1.transform.rotation));
-                    ((Object)tempRing).name = (RuntimeServices.op_Addition(((Object)tempRing).name, RuntimeServices.op_Addition("*", ((myLevel).ToString()))));
-                    ringArray.Add((object)(tempRing));
+                    tempRing.name = tempRing.name + "*" + myLevel.ToString();
+                    ringArray.Add(tempRing);
                     (ringArray[(ringArray.length - 1)] as GameObject).transform.parent = myParent;
                 }
                 if ((meshType == 0))
@@ -1089,22 +1088,22 @@ public class PipeExtrude : MonoBehaviour
                 }
                 else
                 {
-                    sections.Add((object)(((worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one)))));
+                    sections.Add(worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one));
                 }
                 ++i;
             }
             if ((meshType == 0))
             {
-                tubeRender.BuildTube((((MeshFilter)(((Component)(obstacleTr)).GetComponent(typeof(MeshFilter)))) as MeshFilter).mesh);
+                tubeRender.BuildTube((obstacleTr.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh);
             }
             else
             {
                 // sections (the contactTube side, arc and bridge) comes first and sections2 (the
                 // myParent side, already reversed) second. Together they give one continuous chain
                 // for the extrusion.
-                sections = sections.Concat((System.Collections.ICollection)sections2, new object[0]);
+                sections = sections.Concat(sections2);
                 finalSections = (Matrix4x4[])(sections.ToBuiltin(typeof(Matrix4x4)));
-                MeshExtrusion.ExtrudeMesh(srcMesh, (((MeshFilter)(((Component)(obstacleTr)).GetComponent(typeof(MeshFilter)))) as MeshFilter).mesh, 
+                MeshExtrusion.ExtrudeMesh(srcMesh, (obstacleTr.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh, 
                     finalSections, 
                     precomputedEdges, 
                     invertFaces);
@@ -1115,13 +1114,13 @@ public class PipeExtrude : MonoBehaviour
         {
 
             isParentMoving = false;
-            origName = (((Object)theElementParent)).name;
-            namePieces = ((string[]) (origName).Split('*'));
-            if (Extensions.get_length((System.Array)(namePieces)) >= 4)
+            origName = theElementParent.name;
+            namePieces = origName.Split('*');
+            if (namePieces.Length >= 4)
             {
 
-                origName = ((string)RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((string) namePieces[0]), "*"), ((string) namePieces[1])), "*"), ((string) namePieces[2])), "*"), ((string) namePieces[3])), "*"), curveType.ToString()), "*"), meshType.ToString()), "*"), myLevel.ToString()));
-                ((Object)theElementParent).name = origName;
+                origName = namePieces[0] + "*" + namePieces[1] + "*" + namePieces[2] + "*" + namePieces[3] + "*" + curveType.ToString() + "*" + meshType.ToString() + "*" + myLevel.ToString();
+                theElementParent.name = origName;
             }
         }
     }
@@ -1131,7 +1130,7 @@ public class PipeExtrude : MonoBehaviour
         Destroy(tempGO1);
         Destroy(tempGO2);
         i = 0;
-        for (; (i < Extensions.get_length((System.Array)(GUISettingss.levelsFilled))); ++i)
+        for (; i < GUISettingss.levelsFilled.Length; ++i)
         {
             // Level n occupies slot n - 1, so level 0 clears nothing. The global pipe level is not
             // lowered here.

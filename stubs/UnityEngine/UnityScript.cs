@@ -26,18 +26,17 @@ namespace UnityScript.Lang
 		public void Clear() { items.Clear(); }
 		public void RemoveAt(int index) { items.RemoveAt(index); }
 
-		public int Unshift(object value, params object[] more)
+		public int Unshift(object value)
 		{
-			items.InsertRange(0, new[] { value }.Concat(more));
+			items.Insert(0, value);
 			return items.Count;
 		}
 
-		public Array Concat(ICollection collection, params object[] more)
+		public Array Concat(ICollection collection)
 		{
 			Array result = new Array();
 			result.items.AddRange(items);
 			result.items.AddRange(collection.Cast<object>());
-			result.items.AddRange(more);
 			return result;
 		}
 
@@ -65,11 +64,6 @@ namespace UnityScript.Lang
 			return float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : float.NaN;
 		}
 	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array array) { return array.Length; }
-	}
 }
 
 namespace Boo.Lang.Runtime
@@ -89,8 +83,6 @@ namespace Boo.Lang.Runtime
 			if (lhs is UnityEngine.Object || rhs is UnityEngine.Object) return (lhs as UnityEngine.Object) == (rhs as UnityEngine.Object);
 			return Equals(lhs, rhs);
 		}
-
-		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
 	}
 }
 

@@ -190,7 +190,7 @@ public class GUISettingss : MonoBehaviour
             isMobile = true;
         }
         prevLang = defaultLanguage;
-        if ((object)tableScores == null)
+        if (tableScores == null)
         {
             tableScores = new UnityScript.Lang.Array();
         }
@@ -201,7 +201,7 @@ public class GUISettingss : MonoBehaviour
         LoadTableList();
         isOnlineListLoaded = false;
         longOnlineTableList = null;
-        tableSliderPos = (float)listIndex;
+        tableSliderPos = listIndex;
         prevTableType = tableType;
         isDownloadingRating = false;
     }
@@ -266,15 +266,15 @@ public class GUISettingss : MonoBehaviour
         // 0 instead of -1; the original and custom lists are used as they are.
         if (tableType == PinballTable.ORIGINAL_TYPE)
         {
-            tableSliderMaxPos = (float)(originalTableList.Length - 1);
+            tableSliderMaxPos = originalTableList.Length - 1;
         }
         else if (tableType == PinballTable.ONLINE_TYPE)
         {
-            tableSliderMaxPos = (float)(onlineTableList == null ? 0 : (onlineTableList.Length - 1));
+            tableSliderMaxPos = onlineTableList == null ? 0 : onlineTableList.Length - 1;
         }
         else
         {
-            tableSliderMaxPos = (float)(customTableList.Length - 1);
+            tableSliderMaxPos = customTableList.Length - 1;
         }
         // Switching tabs resets the index to the first table of the new list and loads its
         // preview.
@@ -300,7 +300,7 @@ public class GUISettingss : MonoBehaviour
             }
             else
             {
-                tableSliderPos = (float)listIndex;
+                tableSliderPos = listIndex;
             }
         }
         else if (prevTableSliderPos - tableSliderPos == 0 && !isImageLoaded && !isButtonPressed && tableType == PinballTable.ONLINE_TYPE && Input.GetMouseButton(0))
@@ -320,7 +320,7 @@ public class GUISettingss : MonoBehaviour
             listIndex--;
             if (listIndex >= 0)
             {
-                tableSliderPos = (float)listIndex;
+                tableSliderPos = listIndex;
                 StartCoroutine(UpdateTableImage());
             }
             else
@@ -337,7 +337,7 @@ public class GUISettingss : MonoBehaviour
             listIndex++;
             if (tableType == PinballTable.ORIGINAL_TYPE && listIndex < originalTableList.Length || tableType == PinballTable.ONLINE_TYPE && listIndex < onlineTableList.Length || tableType == PinballTable.CUSTOM_TYPE && listIndex < customTableList.Length)
             {
-                tableSliderPos = (float)listIndex;
+                tableSliderPos = listIndex;
                 StartCoroutine(UpdateTableImage());
             }
             else
@@ -354,7 +354,7 @@ public class GUISettingss : MonoBehaviour
                 {
                     listIndex = customTableList.Length - 1;
                 }
-                tableSliderPos = (float)listIndex;
+                tableSliderPos = listIndex;
             }
             if (!isDownloadingRating && tableType == PinballTable.ONLINE_TYPE)
             {
@@ -387,7 +387,7 @@ public class GUISettingss : MonoBehaviour
         // scale of 0.5 and a 1280x960 canvas.
         if (Screen.width < widthLimit || isMobile)
         {
-            GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0f, new Vector3(0f, 1f, 0f)), new Vector3((1f * (float)Screen.width / (float)widthLimit), (1f * (float)Screen.width / (float)widthLimit), 1f));
+            GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0f, new Vector3(0f, 1f, 0f)), new Vector3(1f * Screen.width / widthLimit, 1f * Screen.width / widthLimit, 1f));
             maxwidth = widthLimit;
             maxheight = widthLimit * Screen.height / Screen.width;
         }
@@ -400,29 +400,29 @@ public class GUISettingss : MonoBehaviour
             // shifted by the tab's own index. When a tab is clicked, that cell returns 0, so
             // tableType becomes the tab's index; otherwise the cell returns the value it was given
             // and tableType is unchanged.
-            tableType = GUI.SelectionGrid(new Rect((float)maxwidth * 0.5f - 400f, (float)maxheight * 0.5f - 140f, 120f, 60f), tableType, new string[] { LanguageManager.GetText(tableTypes[0]) }, 1);
+            tableType = GUI.SelectionGrid(new Rect(maxwidth * 0.5f - 400f, maxheight * 0.5f - 140f, 120f, 60f), tableType, new string[] { LanguageManager.GetText(tableTypes[0]) }, 1);
             GUI.skin = skinmiddle;
             // The Online tab is enabled only after the online list has loaded, and the Custom tab
             // only when custom tables exist. GUI.enabled is restored afterwards so later controls
             // stay active.
             GUI.enabled = isOnlineListLoaded;
-            tableType = 1 + GUI.SelectionGrid(new Rect((float)maxwidth * 0.5f - 400f, (float)maxheight * 0.5f - 80f, 120f, 60f), tableType - 1, new string[] { LanguageManager.GetText(tableTypes[1]) }, 1);
+            tableType = 1 + GUI.SelectionGrid(new Rect(maxwidth * 0.5f - 400f, maxheight * 0.5f - 80f, 120f, 60f), tableType - 1, new string[] { LanguageManager.GetText(tableTypes[1]) }, 1);
             GUI.enabled = true;
             GUI.skin = skinbottom;
             GUI.enabled = customTableList.Length > 0;
-            tableType = 2 + GUI.SelectionGrid(new Rect((float)maxwidth * 0.5f - 400f, (float)maxheight * 0.5f - 20f, 120f, 60f), tableType - 2, new string[] { LanguageManager.GetText(tableTypes[2]) }, 1);
+            tableType = 2 + GUI.SelectionGrid(new Rect(maxwidth * 0.5f - 400f, maxheight * 0.5f - 20f, 120f, 60f), tableType - 2, new string[] { LanguageManager.GetText(tableTypes[2]) }, 1);
             GUI.enabled = true;
             if (isMobile)
             {
                 GUI.skin = skinrest;
-                showControls = GUI.Toggle(new Rect((float)maxwidth * 0.5f - 400f, (float)maxheight * 0.5f + 125f, 300f, 60f), showControls, LanguageManager.GetText("Show Controls"));
+                showControls = GUI.Toggle(new Rect(maxwidth * 0.5f - 400f, maxheight * 0.5f + 125f, 300f, 60f), showControls, LanguageManager.GetText("Show Controls"));
             }
             GUI.skin = skinrest;
-            GUI.DrawTexture(new Rect((float)maxwidth * 0.5f - 120f, (float)maxheight * 0.5f - 140f, 240f, 180f), tableImage);
+            GUI.DrawTexture(new Rect(maxwidth * 0.5f - 120f, maxheight * 0.5f - 140f, 240f, 180f), tableImage);
             GUI.skin = skinImage;
             // The preview image is itself the play button. It starts the game only after the
             // preview of the selected table has finished loading.
-            if (GUI.Button(new Rect((float)maxwidth * 0.5f - 120f, (float)maxheight * 0.5f - 140f, 240f, 180f), string.Empty))
+            if (GUI.Button(new Rect(maxwidth * 0.5f - 120f, maxheight * 0.5f - 140f, 240f, 180f), string.Empty))
             {
                 if (isImageLoaded)
                 {
@@ -430,7 +430,7 @@ public class GUISettingss : MonoBehaviour
                 }
             }
             GUI.skin = skinArrowLeft;
-            if (GUI.Button(new Rect((float)maxwidth * 0.5f - 170f, (float)maxheight * 0.5f - 140f, 40f, 180f), string.Empty))
+            if (GUI.Button(new Rect(maxwidth * 0.5f - 170f, maxheight * 0.5f - 140f, 40f, 180f), string.Empty))
             {
                 // Arrow buttons ignore clicks until the current preview has loaded, so coroutines
                 // cannot be stacked. isButtonPressed holds back the slider logic in Update until
@@ -441,7 +441,7 @@ public class GUISettingss : MonoBehaviour
                     isButtonPressed = true;
                     if (listIndex >= 0)
                     {
-                        tableSliderPos = (float)listIndex;
+                        tableSliderPos = listIndex;
                         StartCoroutine(UpdateTableImage());
                         if (!isDownloadingRating && tableType == PinballTable.ONLINE_TYPE)
                         {
@@ -456,7 +456,7 @@ public class GUISettingss : MonoBehaviour
                 }
             }
             GUI.skin = skinArrowRight;
-            if (GUI.Button(new Rect((float)maxwidth * 0.5f + 130f, (float)maxheight * 0.5f - 140f, 40f, 180f), string.Empty))
+            if (GUI.Button(new Rect(maxwidth * 0.5f + 130f, maxheight * 0.5f - 140f, 40f, 180f), string.Empty))
             {
                 if (isImageLoaded)
                 {
@@ -464,7 +464,7 @@ public class GUISettingss : MonoBehaviour
                     isButtonPressed = true;
                     if (tableType == PinballTable.ORIGINAL_TYPE && listIndex < originalTableList.Length || tableType == PinballTable.ONLINE_TYPE && listIndex < onlineTableList.Length || tableType == PinballTable.CUSTOM_TYPE && listIndex < customTableList.Length)
                     {
-                        tableSliderPos = (float)listIndex;
+                        tableSliderPos = listIndex;
                         // prevTableSliderPos is updated together with the slider, so Update does
                         // not treat this move as a slider drag.
                         prevTableSliderPos = tableSliderPos;
@@ -488,25 +488,25 @@ public class GUISettingss : MonoBehaviour
                         {
                             listIndex = customTableList.Length - 1;
                         }
-                        tableSliderPos = (float)listIndex;
+                        tableSliderPos = listIndex;
                         prevTableSliderPos = tableSliderPos;
                         isButtonPressed = false;
                     }
                 }
             }
             GUI.skin = skinrest;
-            GUI.Label(new Rect((float)maxwidth * 0.5f - 140f, (float)maxheight * 0.5f + 50f, 200f, 60f), tableName);
-            GUI.Label(new Rect((float)maxwidth * 0.5f + 60f, (float)maxheight * 0.5f + 50f, 120f, 60f), tableAuthor);
+            GUI.Label(new Rect(maxwidth * 0.5f - 140f, maxheight * 0.5f + 50f, 200f, 60f), tableName);
+            GUI.Label(new Rect(maxwidth * 0.5f + 60f, maxheight * 0.5f + 50f, 120f, 60f), tableAuthor);
             // Stars are shown only for online tables and only after a positive rating arrived.
             // Each rating reset sets it to -1.
             if (rating > 0 && tableType == PinballTable.ONLINE_TYPE)
             {
                 GUI.skin = emptySkin;
-                GUI.Label(new Rect((float)maxwidth * 0.5f - 40f, (float)maxheight * 0.5f + 100f, 32f, 32f), stars[0]);
-                GUI.Label(new Rect((float)maxwidth * 0.5f - 24f, (float)maxheight * 0.5f + 100f, 32f, 32f), stars[1]);
-                GUI.Label(new Rect((float)maxwidth * 0.5f - 8f, (float)maxheight * 0.5f + 100f, 32f, 32f), stars[2]);
-                GUI.Label(new Rect((float)maxwidth * 0.5f + 8f, (float)maxheight * 0.5f + 100f, 32f, 32f), stars[3]);
-                GUI.Label(new Rect((float)maxwidth * 0.5f + 24f, (float)maxheight * 0.5f + 100f, 32f, 32f), stars[4]);
+                GUI.Label(new Rect(maxwidth * 0.5f - 40f, maxheight * 0.5f + 100f, 32f, 32f), stars[0]);
+                GUI.Label(new Rect(maxwidth * 0.5f - 24f, maxheight * 0.5f + 100f, 32f, 32f), stars[1]);
+                GUI.Label(new Rect(maxwidth * 0.5f - 8f, maxheight * 0.5f + 100f, 32f, 32f), stars[2]);
+                GUI.Label(new Rect(maxwidth * 0.5f + 8f, maxheight * 0.5f + 100f, 32f, 32f), stars[3]);
+                GUI.Label(new Rect(maxwidth * 0.5f + 24f, maxheight * 0.5f + 100f, 32f, 32f), stars[4]);
             }
             GUI.skin = skinrest;
             // The slider position is clamped first, because switching to a shorter list can leave
@@ -515,38 +515,38 @@ public class GUISettingss : MonoBehaviour
             {
                 tableSliderPos = tableSliderMaxPos;
             }
-            tableSliderPos = GUI.HorizontalSlider(new Rect((float)maxwidth * 0.5f - 120f, (float)maxheight * 0.5f + 140f, 240f, 20f), tableSliderPos, 0f, tableSliderMaxPos);
+            tableSliderPos = GUI.HorizontalSlider(new Rect(maxwidth * 0.5f - 120f, maxheight * 0.5f + 140f, 240f, 20f), tableSliderPos, 0f, tableSliderMaxPos);
             GUI.skin = skinrest;
-            showInstructions = GUI.Toggle(new Rect((float)maxwidth * 0.5f + 280f, (float)maxheight * 0.5f - 140f, 300f, 60f), showInstructions, LanguageManager.GetText("Show Instructions"));
-            fastRender = GUI.Toggle(new Rect((float)maxwidth * 0.5f + 280f, (float)maxheight * 0.5f - 60f, 300f, 60f), fastRender, LanguageManager.GetText("Faster Render"));
-            GUI.Label(new Rect((float)maxwidth * 0.5f + 280f, (float)maxheight * 0.5f + 20f, 200f, 40f), LanguageManager.GetText("Sounds Volume"));
-            volumeFX = GUI.HorizontalSlider(new Rect((float)maxwidth * 0.5f + 280f, (float)maxheight * 0.5f + 60f, 200f, 40f), volumeFX, 0f, 1f);
-            GUI.Label(new Rect((float)maxwidth * 0.5f + 280f, (float)maxheight * 0.5f + 100f, 200f, 40f), LanguageManager.GetText("Music Volume"));
+            showInstructions = GUI.Toggle(new Rect(maxwidth * 0.5f + 280f, maxheight * 0.5f - 140f, 300f, 60f), showInstructions, LanguageManager.GetText("Show Instructions"));
+            fastRender = GUI.Toggle(new Rect(maxwidth * 0.5f + 280f, maxheight * 0.5f - 60f, 300f, 60f), fastRender, LanguageManager.GetText("Faster Render"));
+            GUI.Label(new Rect(maxwidth * 0.5f + 280f, maxheight * 0.5f + 20f, 200f, 40f), LanguageManager.GetText("Sounds Volume"));
+            volumeFX = GUI.HorizontalSlider(new Rect(maxwidth * 0.5f + 280f, maxheight * 0.5f + 60f, 200f, 40f), volumeFX, 0f, 1f);
+            GUI.Label(new Rect(maxwidth * 0.5f + 280f, maxheight * 0.5f + 100f, 200f, 40f), LanguageManager.GetText("Music Volume"));
             // Music volume is limited to 0 to 0.5, while effects use 0 to 1.
-            volumeBG = GUI.HorizontalSlider(new Rect((float)maxwidth * 0.5f + 280f, (float)maxheight * 0.5f + 140f, 200f, 40f), volumeBG, 0f, 0.5f);
+            volumeBG = GUI.HorizontalSlider(new Rect(maxwidth * 0.5f + 280f, maxheight * 0.5f + 140f, 200f, 40f), volumeBG, 0f, 0.5f);
         }
         else
         {
             int offset = -150;
             GUI.skin = skinleft;
-            tableType = GUI.SelectionGrid(new Rect((float)maxwidth * 0.5f - 180f + (float)offset, (float)maxheight * 0.5f - 240f, 120f, 60f), tableType, new string[] { LanguageManager.GetText(tableTypes[0]) }, 1);
+            tableType = GUI.SelectionGrid(new Rect(maxwidth * 0.5f - 180f + offset, maxheight * 0.5f - 240f, 120f, 60f), tableType, new string[] { LanguageManager.GetText(tableTypes[0]) }, 1);
             GUI.skin = skincenter;
             GUI.enabled = isOnlineListLoaded;
-            tableType = 1 + GUI.SelectionGrid(new Rect((float)maxwidth * 0.5f - 60f + (float)offset, (float)maxheight * 0.5f - 240f, 120f, 60f), tableType - 1, new string[] { LanguageManager.GetText(tableTypes[1]) }, 1);
+            tableType = 1 + GUI.SelectionGrid(new Rect(maxwidth * 0.5f - 60f + offset, maxheight * 0.5f - 240f, 120f, 60f), tableType - 1, new string[] { LanguageManager.GetText(tableTypes[1]) }, 1);
             GUI.enabled = true;
             GUI.skin = skinright;
             GUI.enabled = customTableList.Length > 0;
-            tableType = 2 + GUI.SelectionGrid(new Rect((float)maxwidth * 0.5f + 60f + (float)offset, (float)maxheight * 0.5f - 240f, 120f, 60f), tableType - 2, new string[] { LanguageManager.GetText(tableTypes[2]) }, 1);
+            tableType = 2 + GUI.SelectionGrid(new Rect(maxwidth * 0.5f + 60f + offset, maxheight * 0.5f - 240f, 120f, 60f), tableType - 2, new string[] { LanguageManager.GetText(tableTypes[2]) }, 1);
             GUI.enabled = true;
             if (isMobile)
             {
                 GUI.skin = skinrest;
-                showControls = GUI.Toggle(new Rect((float)maxwidth * 0.5f + 280f + (float)offset, (float)maxheight * 0.5f - 220f, 300f, 60f), showControls, LanguageManager.GetText("Show Controls"));
+                showControls = GUI.Toggle(new Rect(maxwidth * 0.5f + 280f + offset, maxheight * 0.5f - 220f, 300f, 60f), showControls, LanguageManager.GetText("Show Controls"));
             }
             GUI.skin = skinrest;
-            GUI.DrawTexture(new Rect((float)maxwidth * 0.5f - 120f + (float)offset, (float)maxheight * 0.5f - 140f, 240f, 180f), tableImage);
+            GUI.DrawTexture(new Rect(maxwidth * 0.5f - 120f + offset, maxheight * 0.5f - 140f, 240f, 180f), tableImage);
             GUI.skin = skinImage;
-            if (GUI.Button(new Rect((float)maxwidth * 0.5f - 120f + (float)offset, (float)maxheight * 0.5f - 140f, 240f, 180f), string.Empty))
+            if (GUI.Button(new Rect(maxwidth * 0.5f - 120f + offset, maxheight * 0.5f - 140f, 240f, 180f), string.Empty))
             {
                 if (isImageLoaded)
                 {
@@ -554,7 +554,7 @@ public class GUISettingss : MonoBehaviour
                 }
             }
             GUI.skin = skinArrowLeft;
-            if (GUI.Button(new Rect((float)maxwidth * 0.5f - 170f + (float)offset, (float)maxheight * 0.5f - 140f, 40f, 180f), string.Empty))
+            if (GUI.Button(new Rect(maxwidth * 0.5f - 170f + offset, maxheight * 0.5f - 140f, 40f, 180f), string.Empty))
             {
                 if (isImageLoaded)
                 {
@@ -562,7 +562,7 @@ public class GUISettingss : MonoBehaviour
                     isButtonPressed = true;
                     if (listIndex >= 0)
                     {
-                        tableSliderPos = (float)listIndex;
+                        tableSliderPos = listIndex;
                         StartCoroutine(UpdateTableImage());
                         if (!isDownloadingRating && tableType == PinballTable.ONLINE_TYPE)
                         {
@@ -577,7 +577,7 @@ public class GUISettingss : MonoBehaviour
                 }
             }
             GUI.skin = skinArrowRight;
-            if (GUI.Button(new Rect((float)maxwidth * 0.5f + 130f + (float)offset, (float)maxheight * 0.5f - 140f, 40f, 180f), string.Empty))
+            if (GUI.Button(new Rect(maxwidth * 0.5f + 130f + offset, maxheight * 0.5f - 140f, 40f, 180f), string.Empty))
             {
                 if (isImageLoaded)
                 {
@@ -585,7 +585,7 @@ public class GUISettingss : MonoBehaviour
                     isButtonPressed = true;
                     if (tableType == PinballTable.ORIGINAL_TYPE && listIndex < originalTableList.Length || tableType == PinballTable.ONLINE_TYPE && listIndex < onlineTableList.Length || tableType == PinballTable.CUSTOM_TYPE && listIndex < customTableList.Length)
                     {
-                        tableSliderPos = (float)listIndex;
+                        tableSliderPos = listIndex;
                         prevTableSliderPos = tableSliderPos;
                         StartCoroutine(UpdateTableImage());
                         if (!isDownloadingRating && tableType == PinballTable.ONLINE_TYPE)
@@ -607,37 +607,37 @@ public class GUISettingss : MonoBehaviour
                         {
                             listIndex = customTableList.Length - 1;
                         }
-                        tableSliderPos = (float)listIndex;
+                        tableSliderPos = listIndex;
                         prevTableSliderPos = tableSliderPos;
                         isButtonPressed = false;
                     }
                 }
             }
             GUI.skin = skinrest;
-            GUI.Label(new Rect((float)maxwidth * 0.5f - 140f + (float)offset, (float)maxheight * 0.5f + 50f, 200f, 60f), tableName);
-            GUI.Label(new Rect((float)maxwidth * 0.5f + 60f + (float)offset, (float)maxheight * 0.5f + 50f, 120f, 60f), tableAuthor);
+            GUI.Label(new Rect(maxwidth * 0.5f - 140f + offset, maxheight * 0.5f + 50f, 200f, 60f), tableName);
+            GUI.Label(new Rect(maxwidth * 0.5f + 60f + offset, maxheight * 0.5f + 50f, 120f, 60f), tableAuthor);
             if (rating > 0 && tableType == PinballTable.ONLINE_TYPE)
             {
                 GUI.skin = emptySkin;
-                GUI.Label(new Rect((float)maxwidth * 0.5f - 40f + (float)offset, (float)maxheight * 0.5f + 100f, 32f, 32f), stars[0]);
-                GUI.Label(new Rect((float)maxwidth * 0.5f - 24f + (float)offset, (float)maxheight * 0.5f + 100f, 32f, 32f), stars[1]);
-                GUI.Label(new Rect((float)maxwidth * 0.5f - 8f + (float)offset, (float)maxheight * 0.5f + 100f, 32f, 32f), stars[2]);
-                GUI.Label(new Rect((float)maxwidth * 0.5f + 8f + (float)offset, (float)maxheight * 0.5f + 100f, 32f, 32f), stars[3]);
-                GUI.Label(new Rect((float)maxwidth * 0.5f + 24f + (float)offset, (float)maxheight * 0.5f + 100f, 32f, 32f), stars[4]);
+                GUI.Label(new Rect(maxwidth * 0.5f - 40f + offset, maxheight * 0.5f + 100f, 32f, 32f), stars[0]);
+                GUI.Label(new Rect(maxwidth * 0.5f - 24f + offset, maxheight * 0.5f + 100f, 32f, 32f), stars[1]);
+                GUI.Label(new Rect(maxwidth * 0.5f - 8f + offset, maxheight * 0.5f + 100f, 32f, 32f), stars[2]);
+                GUI.Label(new Rect(maxwidth * 0.5f + 8f + offset, maxheight * 0.5f + 100f, 32f, 32f), stars[3]);
+                GUI.Label(new Rect(maxwidth * 0.5f + 24f + offset, maxheight * 0.5f + 100f, 32f, 32f), stars[4]);
             }
             GUI.skin = skinrest;
             if (!(tableSliderPos <= tableSliderMaxPos))
             {
                 tableSliderPos = tableSliderMaxPos;
             }
-            tableSliderPos = GUI.HorizontalSlider(new Rect((float)maxwidth * 0.5f - 120f + (float)offset, (float)maxheight * 0.5f + 140f, 240f, 20f), tableSliderPos, 0f, tableSliderMaxPos);
+            tableSliderPos = GUI.HorizontalSlider(new Rect(maxwidth * 0.5f - 120f + offset, maxheight * 0.5f + 140f, 240f, 20f), tableSliderPos, 0f, tableSliderMaxPos);
             GUI.skin = skinrest;
-            showInstructions = GUI.Toggle(new Rect((float)maxwidth * 0.5f + 280f + (float)offset, (float)maxheight * 0.5f - 140f, 300f, 60f), showInstructions, LanguageManager.GetText("Show Instructions"));
-            fastRender = GUI.Toggle(new Rect((float)maxwidth * 0.5f + 280f + (float)offset, (float)maxheight * 0.5f - 60f, 300f, 60f), fastRender, LanguageManager.GetText("Faster Render"));
-            GUI.Label(new Rect((float)maxwidth * 0.5f + 280f + (float)offset, (float)maxheight * 0.5f + 20f, 200f, 40f), LanguageManager.GetText("Sounds Volume"));
-            volumeFX = GUI.HorizontalSlider(new Rect((float)maxwidth * 0.5f + 280f + (float)offset, (float)maxheight * 0.5f + 60f, 200f, 40f), volumeFX, 0f, 1f);
-            GUI.Label(new Rect((float)maxwidth * 0.5f + 280f + (float)offset, (float)maxheight * 0.5f + 100f, 200f, 40f), LanguageManager.GetText("Music Volume"));
-            volumeBG = GUI.HorizontalSlider(new Rect((float)maxwidth * 0.5f + 280f + (float)offset, (float)maxheight * 0.5f + 140f, 200f, 40f), volumeBG, 0f, 0.5f);
+            showInstructions = GUI.Toggle(new Rect(maxwidth * 0.5f + 280f + offset, maxheight * 0.5f - 140f, 300f, 60f), showInstructions, LanguageManager.GetText("Show Instructions"));
+            fastRender = GUI.Toggle(new Rect(maxwidth * 0.5f + 280f + offset, maxheight * 0.5f - 60f, 300f, 60f), fastRender, LanguageManager.GetText("Faster Render"));
+            GUI.Label(new Rect(maxwidth * 0.5f + 280f + offset, maxheight * 0.5f + 20f, 200f, 40f), LanguageManager.GetText("Sounds Volume"));
+            volumeFX = GUI.HorizontalSlider(new Rect(maxwidth * 0.5f + 280f + offset, maxheight * 0.5f + 60f, 200f, 40f), volumeFX, 0f, 1f);
+            GUI.Label(new Rect(maxwidth * 0.5f + 280f + offset, maxheight * 0.5f + 100f, 200f, 40f), LanguageManager.GetText("Music Volume"));
+            volumeBG = GUI.HorizontalSlider(new Rect(maxwidth * 0.5f + 280f + offset, maxheight * 0.5f + 140f, 200f, 40f), volumeBG, 0f, 0.5f);
         }
         GUI.skin = skinrest;
         // The download button appears only when the published version differs from the running
@@ -649,7 +649,7 @@ public class GUISettingss : MonoBehaviour
             {
                 if (!PlayIntroSound.mobile)
                 {
-                    if (GUI.Button(new Rect((float)(maxwidth / 2 - 130), (float)(maxheight - 140), 260f, 60f), LanguageManager.GetText("Download New Version")))
+                    if (GUI.Button(new Rect(maxwidth / 2 - 130, maxheight - 140, 260f, 60f), LanguageManager.GetText("Download New Version")))
                     {
                         if (Application.platform == RuntimePlatform.OSXPlayer)
                         {
@@ -670,29 +670,29 @@ public class GUISettingss : MonoBehaviour
         // The twelve flag buttons form one radio group in the same way as the tabs, so
         // defaultLanguage is always a value from 0 to 11. skinFlags needs at least 12 entries.
         GUI.skin = skinFlags[0];
-        defaultLanguage = GUI.SelectionGrid(new Rect((float)(maxwidth / 2 - 360), (float)(maxheight - 60), 60f, 60f), defaultLanguage, new string[] { string.Empty }, 1);
+        defaultLanguage = GUI.SelectionGrid(new Rect(maxwidth / 2 - 360, maxheight - 60, 60f, 60f), defaultLanguage, new string[] { string.Empty }, 1);
         GUI.skin = skinFlags[1];
-        defaultLanguage = 1 + GUI.SelectionGrid(new Rect((float)(maxwidth / 2 - 300), (float)(maxheight - 60), 60f, 60f), defaultLanguage - 1, new string[] { string.Empty }, 1);
+        defaultLanguage = 1 + GUI.SelectionGrid(new Rect(maxwidth / 2 - 300, maxheight - 60, 60f, 60f), defaultLanguage - 1, new string[] { string.Empty }, 1);
         GUI.skin = skinFlags[2];
-        defaultLanguage = 2 + GUI.SelectionGrid(new Rect((float)(maxwidth / 2 - 240), (float)(maxheight - 60), 60f, 60f), defaultLanguage - 2, new string[] { string.Empty }, 1);
+        defaultLanguage = 2 + GUI.SelectionGrid(new Rect(maxwidth / 2 - 240, maxheight - 60, 60f, 60f), defaultLanguage - 2, new string[] { string.Empty }, 1);
         GUI.skin = skinFlags[3];
-        defaultLanguage = 3 + GUI.SelectionGrid(new Rect((float)(maxwidth / 2 - 180), (float)(maxheight - 60), 60f, 60f), defaultLanguage - 3, new string[] { string.Empty }, 1);
+        defaultLanguage = 3 + GUI.SelectionGrid(new Rect(maxwidth / 2 - 180, maxheight - 60, 60f, 60f), defaultLanguage - 3, new string[] { string.Empty }, 1);
         GUI.skin = skinFlags[4];
-        defaultLanguage = 4 + GUI.SelectionGrid(new Rect((float)(maxwidth / 2 - 120), (float)(maxheight - 60), 60f, 60f), defaultLanguage - 4, new string[] { string.Empty }, 1);
+        defaultLanguage = 4 + GUI.SelectionGrid(new Rect(maxwidth / 2 - 120, maxheight - 60, 60f, 60f), defaultLanguage - 4, new string[] { string.Empty }, 1);
         GUI.skin = skinFlags[5];
-        defaultLanguage = 5 + GUI.SelectionGrid(new Rect((float)(maxwidth / 2 - 60), (float)(maxheight - 60), 60f, 60f), defaultLanguage - 5, new string[] { string.Empty }, 1);
+        defaultLanguage = 5 + GUI.SelectionGrid(new Rect(maxwidth / 2 - 60, maxheight - 60, 60f, 60f), defaultLanguage - 5, new string[] { string.Empty }, 1);
         GUI.skin = skinFlags[6];
-        defaultLanguage = 6 + GUI.SelectionGrid(new Rect((float)(maxwidth / 2 - 0), (float)(maxheight - 60), 60f, 60f), defaultLanguage - 6, new string[] { string.Empty }, 1);
+        defaultLanguage = 6 + GUI.SelectionGrid(new Rect(maxwidth / 2 - 0, maxheight - 60, 60f, 60f), defaultLanguage - 6, new string[] { string.Empty }, 1);
         GUI.skin = skinFlags[7];
-        defaultLanguage = 7 + GUI.SelectionGrid(new Rect((float)(maxwidth / 2 + 60), (float)(maxheight - 60), 60f, 60f), defaultLanguage - 7, new string[] { string.Empty }, 1);
+        defaultLanguage = 7 + GUI.SelectionGrid(new Rect(maxwidth / 2 + 60, maxheight - 60, 60f, 60f), defaultLanguage - 7, new string[] { string.Empty }, 1);
         GUI.skin = skinFlags[8];
-        defaultLanguage = 8 + GUI.SelectionGrid(new Rect((float)(maxwidth / 2 + 120), (float)(maxheight - 60), 60f, 60f), defaultLanguage - 8, new string[] { string.Empty }, 1);
+        defaultLanguage = 8 + GUI.SelectionGrid(new Rect(maxwidth / 2 + 120, maxheight - 60, 60f, 60f), defaultLanguage - 8, new string[] { string.Empty }, 1);
         GUI.skin = skinFlags[9];
-        defaultLanguage = 9 + GUI.SelectionGrid(new Rect((float)(maxwidth / 2 + 180), (float)(maxheight - 60), 60f, 60f), defaultLanguage - 9, new string[] { string.Empty }, 1);
+        defaultLanguage = 9 + GUI.SelectionGrid(new Rect(maxwidth / 2 + 180, maxheight - 60, 60f, 60f), defaultLanguage - 9, new string[] { string.Empty }, 1);
         GUI.skin = skinFlags[10];
-        defaultLanguage = 10 + GUI.SelectionGrid(new Rect((float)(maxwidth / 2 + 240), (float)(maxheight - 60), 60f, 60f), defaultLanguage - 10, new string[] { string.Empty }, 1);
+        defaultLanguage = 10 + GUI.SelectionGrid(new Rect(maxwidth / 2 + 240, maxheight - 60, 60f, 60f), defaultLanguage - 10, new string[] { string.Empty }, 1);
         GUI.skin = skinFlags[11];
-        defaultLanguage = 11 + GUI.SelectionGrid(new Rect((float)(maxwidth / 2 + 300), (float)(maxheight - 60), 60f, 60f), defaultLanguage - 11, new string[] { string.Empty }, 1);
+        defaultLanguage = 11 + GUI.SelectionGrid(new Rect(maxwidth / 2 + 300, maxheight - 60, 60f, 60f), defaultLanguage - 11, new string[] { string.Empty }, 1);
         // A language is loaded only when the selection actually changes; prevLang is set to
         // defaultLanguage in Start so nothing loads on the first frame.
         if (defaultLanguage != prevLang)
@@ -1157,11 +1157,11 @@ public class GUISettingss : MonoBehaviour
     {
         for (i = 1; i < 6; i++)
         {
-            if (!(rating <= (float)i - 0.25f))
+            if (!(rating <= i - 0.25f))
             {
                 stars[i - 1] = fullstar;
             }
-            else if (!(rating <= (float)i - 0.75f))
+            else if (!(rating <= i - 0.75f))
             {
                 stars[i - 1] = halfstar;
             }

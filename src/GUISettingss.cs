@@ -249,13 +249,13 @@ public class GUISettingss : MonoBehaviour
                     // shown from the list, and this branch runs again on every frame while
                     // errorLoading is still set.
                     TableRepository tableRepository = new TableRepository();
-                    string[] onlineTableList = tableRepository.GetOnlineTableList();
-                    GUISettingss.onlineTableList = new string[onlineTableList.Length];
-                    for (i = 0; i < onlineTableList.Length; i++)
+                    string[] fileNames = tableRepository.GetOnlineTableList();
+                    onlineTableList = new string[fileNames.Length];
+                    for (i = 0; i < fileNames.Length; i++)
                     {
-                        GUISettingss.onlineTableList[i] = onlineTableList[i].Replace("_", " ");
+                        onlineTableList[i] = fileNames[i].Replace("_", " ");
                     }
-                    if (GUISettingss.onlineTableList.Length > 0)
+                    if (onlineTableList.Length > 0)
                     {
                         isOnlineListLoaded = true;
                     }
@@ -711,23 +711,23 @@ public class GUISettingss : MonoBehaviour
     public virtual void LoadTableList()
     {
         TableRepository tableRepository = new TableRepository();
-        string[] originalTableList = tableRepository.GetOriginalTableList();
-        GUISettingss.originalTableList = new string[originalTableList.Length];
-        for (i = 0; i < originalTableList.Length; i++)
+        string[] fileNames = tableRepository.GetOriginalTableList();
+        originalTableList = new string[fileNames.Length];
+        for (i = 0; i < fileNames.Length; i++)
         {
-            GUISettingss.originalTableList[i] = originalTableList[i].Replace("_", " ");
+            originalTableList[i] = fileNames[i].Replace("_", " ");
         }
-        originalTableList = tableRepository.GetCustomTableList();
-        customTableList = new string[originalTableList.Length];
-        for (i = 0; i < originalTableList.Length; i++)
+        fileNames = tableRepository.GetCustomTableList();
+        customTableList = new string[fileNames.Length];
+        for (i = 0; i < fileNames.Length; i++)
         {
-            customTableList[i] = originalTableList[i].Replace("_", " ");
+            customTableList[i] = fileNames[i].Replace("_", " ");
         }
-        originalTableList = tableRepository.GetOnlineTableList();
-        onlineTableList = new string[originalTableList.Length];
-        for (i = 0; i < originalTableList.Length; i++)
+        fileNames = tableRepository.GetOnlineTableList();
+        onlineTableList = new string[fileNames.Length];
+        for (i = 0; i < fileNames.Length; i++)
         {
-            onlineTableList[i] = originalTableList[i].Replace("_", " ");
+            onlineTableList[i] = fileNames[i].Replace("_", " ");
         }
         GetIndexFromName();
         StartCoroutine(UpdateTableImage());
@@ -833,13 +833,13 @@ public class GUISettingss : MonoBehaviour
     /// </summary>
     public virtual void UpdateTempTableImage()
     {
-        string text = string.Empty;
+        string tableTName = string.Empty;
         if (longOnlineTableList != null)
         {
             if (longOnlineTableList.Length > listIndex)
             {
-                string[] array = longOnlineTableList[listIndex].Split(new string[] { "|" }, StringSplitOptions.None);
-                tableAuthor = "by: " + array[1].Trim();
+                string[] fields = longOnlineTableList[listIndex].Split(new string[] { "|" }, StringSplitOptions.None);
+                tableAuthor = "by: " + fields[1].Trim();
             }
         }
         if (onlineTableList != null)
@@ -849,8 +849,8 @@ public class GUISettingss : MonoBehaviour
                 tableName = onlineTableList[listIndex];
             }
         }
-        text = tableName.Replace(" ", "_");
-        table = new PinballTable(text, tableType);
+        tableTName = tableName.Replace(" ", "_");
+        table = new PinballTable(tableTName, tableType);
         if (table.LoadOfflineTable())
         {
             UnityEngine.Object.Destroy(tableImage);
@@ -889,8 +889,8 @@ public class GUISettingss : MonoBehaviour
             {
                 if (longOnlineTableList.Length > listIndex)
                 {
-                    string[] array = longOnlineTableList[listIndex].Split(new string[] { "|" }, StringSplitOptions.None);
-                    tableAuthor = "by: " + array[1].Trim();
+                    string[] fields = longOnlineTableList[listIndex].Split(new string[] { "|" }, StringSplitOptions.None);
+                    tableAuthor = "by: " + fields[1].Trim();
                 }
             }
             if (onlineTableList != null)

@@ -744,7 +744,7 @@ public class PipeExtrude : MonoBehaviour
                 // 90 degrees this gives 12 - 1 = 11 steps.
                 upperIVal =
                     (int)
-                        (Mathf.FloorToInt((((180 - (Mathf.Atan2(theLookUp.z, (theLookUp.x * sign)) * 57.29578F))/180) * 24)) -
+                        (Mathf.FloorToInt((((180 - (Mathf.Atan2(theLookUp.z, (theLookUp.x * sign)) * Mathf.Rad2Deg))/180) * 24)) -
                          1.0F);
             }
             else
@@ -921,7 +921,7 @@ public class PipeExtrude : MonoBehaviour
                 theLookUpMag = (limitVect.magnitude - 4.0F);
                 intMag = Mathf.FloorToInt(theLookUpMag);
                 theLookUp = (new Vector3(0, myParent.position.y, 12.0F) + (theLookUp.normalized * 20.0F));
-                upperIVal = (Mathf.FloorToInt((((180 - (Mathf.Atan2(theLookUp.z, (theLookUp.x * -sign)) * 57.29578F))/180) * 24))-1);
+                upperIVal = (Mathf.FloorToInt((((180 - (Mathf.Atan2(theLookUp.z, (theLookUp.x * -sign)) * Mathf.Rad2Deg))/180) * 24))-1);
             }
             else
             {

@@ -93,7 +93,7 @@ public class SlingshotControl : MonoBehaviour
 	/// </summary>
 	public virtual Vector3 RotateVector( Vector3 vect, float angle  )
 	{
-		return new Vector3( vect.x * Mathf.Cos( Mathf.PI / 180 * angle ) + vect.z * Mathf.Sin( Mathf.PI / 180 * angle ), 0, - vect.x * Mathf.Sin( Mathf.PI / 180 * angle ) + vect.z * Mathf.Cos( Mathf.PI / 180 * angle ) );
+		return new Vector3( vect.x * Mathf.Cos( Mathf.Deg2Rad * angle ) + vect.z * Mathf.Sin( Mathf.Deg2Rad * angle ), 0, - vect.x * Mathf.Sin( Mathf.Deg2Rad * angle ) + vect.z * Mathf.Cos( Mathf.Deg2Rad * angle ) );
 	}
 
 }

@@ -44,8 +44,8 @@ public class PipeExtrude : MonoBehaviour
     private int k;
     private float multiplier;
 
-    private float tempVal;
-    private int tempIVal;
+    private float remainingZ;
+    private int bendIndex;
 
     private Vector3 rotPoint;
     private Vector3 limitVect;
@@ -70,7 +70,7 @@ public class PipeExtrude : MonoBehaviour
     private GameObject tempGO1;
     private GameObject tempGO2;
 
-    private int upperIVal;
+    private int arcSteps;
     private string[] namePieces;
     private bool hasModified;
 
@@ -562,7 +562,7 @@ public class PipeExtrude : MonoBehaviour
             }
             tempGO1.transform.position = contactTube.transform.position;
             tempGO1.transform.rotation = contactTube.transform.rotation;
-            tempVal = 0;
+            remainingZ = 0;
 
             // Runs under 8 units use 7 points. Longer runs use 17, with steps 8 and 9 as 2-unit
             // straight moves between the two bends.
@@ -586,11 +586,11 @@ public class PipeExtrude : MonoBehaviour
                         // Integer division matters here. Steps 0-7 give 0 and turn -22.5 degrees
                         // each. Steps 10-16 give (8..14)/8 = 1 and turn +22.5 each, so the path
                         // bends one way and then back.
-                        tempIVal = (i / 8);
+                        bendIndex = (i / 8);
                     }
                     else
                     {
-                        tempIVal = ((i - 2) / 8);
+                        bendIndex = ((i - 2) / 8);
                     }
                     if ((((meshType == 1) && ((i % 3) == 1))))
                     {
@@ -601,12 +601,12 @@ public class PipeExtrude : MonoBehaviour
                     }
                     // Half of each 22.5 degree turn comes before the move and half after, so the
                     // step runs along the mid heading.
-                    float theTempVal3 = (tempGO1.transform.eulerAngles.y + (11.25F * (((tempIVal % 2) != 0) ? 1 : -1)));
+                    float theTempVal3 = (tempGO1.transform.eulerAngles.y + (11.25F * (((bendIndex % 2) != 0) ? 1 : -1)));
                     Vector3 theTempVect3 = tempGO1.transform.eulerAngles;
                     theTempVect3.y = theTempVal3;
                     tempGO1.transform.eulerAngles = theTempVect3;
                     tempGO1.transform.position = (tempGO1.transform.position + tempGO1.transform.forward * theMagnitude * multiplier);
-                    float theTempVal4 = (tempGO1.transform.eulerAngles.y + (11.25F * (((tempIVal % 2) != 0) ? 1 : -1)));
+                    float theTempVal4 = (tempGO1.transform.eulerAngles.y + (11.25F * (((bendIndex % 2) != 0) ? 1 : -1)));
                     Vector3 theTempVect4 = tempGO1.transform.eulerAngles;
                     theTempVect4.y = theTempVal4;
                     tempGO1.transform.eulerAngles = theTempVect4;
@@ -742,7 +742,7 @@ public class PipeExtrude : MonoBehaviour
                 // This is the number of 7.5 degree arc steps. The atan2 angle of the look target,
                 // in degrees, is taken from 180, scaled so 180 maps to 24, then reduced by one. At
                 // 90 degrees this gives 12 - 1 = 11 steps.
-                upperIVal =
+                arcSteps =
                     (int)
                         (Mathf.FloorToInt((((180 - (Mathf.Atan2(theLookUp.z, (theLookUp.x * sign)) * Mathf.Rad2Deg))/180) * 24)) -
                          1.0F);
@@ -757,7 +757,7 @@ public class PipeExtrude : MonoBehaviour
                 intMag = Mathf.FloorToInt(theLookUpMag);
                 // When otherParent is below z 12, the arc always runs the full 24 steps, which is
                 // 180 degrees.
-                upperIVal = 24;
+                arcSteps = 24;
             }
             tempGO1.transform.position = theLookUp;
             // otherParent is aimed at the look target first, then turned further by theAngle if it
@@ -883,9 +883,9 @@ public class PipeExtrude : MonoBehaviour
             // This walks 2-unit steps while more than 2 units of z remain to 12. The count comes
             // from the starting z and is not rechecked against the cursor. From z 5, the remaining
             // values are 7, 5 and 3 before each step, so 3 steps are taken and 1 is left.
-            tempVal = (12.0F - tempGO1.transform.position.z);
+            remainingZ = (12.0F - tempGO1.transform.position.z);
             i = 0;
-            while ((tempVal - 2 > 0))
+            while ((remainingZ - 2 > 0))
             {
                 tempGO1.transform.position = tempGO1.transform.position + tempGO1.transform.forward * 2;
                 if ((((meshType == 1) && ((i % 3) == 1))))
@@ -904,7 +904,7 @@ public class PipeExtrude : MonoBehaviour
                 {
                     sections.Add(worldToLocal * Matrix4x4.TRS(tempGO1.transform.position, Quaternion.LookRotation(tempGO1.transform.forward, Vector3.up), Vector3.one));
                 }
-                tempVal -= 2;
+                remainingZ -= 2;
                 ++i;
             }
 
@@ -921,11 +921,11 @@ public class PipeExtrude : MonoBehaviour
                 theLookUpMag = (limitVect.magnitude - 4.0F);
                 intMag = Mathf.FloorToInt(theLookUpMag);
                 theLookUp = (new Vector3(0, myParent.position.y, 12.0F) + (theLookUp.normalized * 20.0F));
-                upperIVal = (Mathf.FloorToInt((((180 - (Mathf.Atan2(theLookUp.z, (theLookUp.x * -sign)) * Mathf.Rad2Deg))/180) * 24))-1);
+                arcSteps = (Mathf.FloorToInt((((180 - (Mathf.Atan2(theLookUp.z, (theLookUp.x * -sign)) * Mathf.Rad2Deg))/180) * 24))-1);
             }
             else
             {
-                // This branch leaves upperIVal unchanged, so the arc below then uses the step
+                // This branch leaves arcSteps unchanged, so the arc below then uses the step
                 // count computed on the otherParent side.
                 theLookUp = myParent.position + (Vector3.right * (9.0f * -sign));
                 limitVect = (new Vector3(11.0F * -sign - myParent.position.x, 0, 0));
@@ -1045,7 +1045,7 @@ public class PipeExtrude : MonoBehaviour
             // Each step swings the cursor 7.5 degrees around the centre point (0, contactTube
             // height, 12) and turns its facing with it. 24 steps cover 180 degrees.
             i = 0;
-            while ((i < upperIVal))
+            while ((i < arcSteps))
             {
                 tempGO1.transform.RotateAround(new Vector3(0, contactTube.transform.position.y, 12.0F), Vector3.up, (7.5f * -sign));
                 if ((((meshType == 1) && ((i % 3) == 1))))

@@ -391,7 +391,7 @@ public class PipeExtrude : MonoBehaviour
                     ++i;
                 }
                 (contactTube.Find("Ext").GetComponent(typeof(MeshFilter)) as MeshFilter).sharedMesh = meshes[meshType];
-                contactTube.transform.localRotation = Quaternion.identity;
+                contactTube.localRotation = Quaternion.identity;
                 (contactTube.Find("Ext").GetComponent(typeof(MeshCollider)) as MeshCollider).sharedMesh = meshes[meshType];
                 contactTube.Find("Ext").GetComponent<Renderer>().enabled = false;
 
@@ -419,9 +419,9 @@ public class PipeExtrude : MonoBehaviour
             {
                 sections.Add(worldToLocal * Matrix4x4.TRS(contactTube.position, Quaternion.LookRotation(contactTube.forward, Vector3.up), Vector3.one));
             }
-            tempGO1.transform.position = contactTube.transform.position;
-            tempGO1.transform.rotation = contactTube.transform.rotation;
-            theLookUp = myTransform.position - contactTube.transform.position;
+            tempGO1.transform.position = contactTube.position;
+            tempGO1.transform.rotation = contactTube.rotation;
+            theLookUp = myTransform.position - contactTube.position;
             // There is one section per whole unit of distance. A distance of 5.6 gives 5 unit
             // steps, so 7 sections counting both ends.
             intMag = Mathf.FloorToInt(theLookUp.magnitude);
@@ -522,7 +522,7 @@ public class PipeExtrude : MonoBehaviour
                     ++i;
                 }
                 (contactTube.Find("Ext").GetComponent(typeof(MeshFilter)) as MeshFilter).sharedMesh = meshes[meshType];
-                contactTube.transform.localRotation = Quaternion.identity;
+                contactTube.localRotation = Quaternion.identity;
                 (contactTube.Find("Ext").GetComponent(typeof(MeshCollider)) as MeshCollider).sharedMesh = meshes[meshType];
                 contactTube.Find("Ext").GetComponent<Renderer>().enabled = false;
             }
@@ -560,8 +560,8 @@ public class PipeExtrude : MonoBehaviour
             {
                 sections.Add(worldToLocal * Matrix4x4.TRS(contactTube.position, Quaternion.LookRotation(contactTube.forward, Vector3.up), Vector3.one));
             }
-            tempGO1.transform.position = contactTube.transform.position;
-            tempGO1.transform.rotation = contactTube.transform.rotation;
+            tempGO1.transform.position = contactTube.position;
+            tempGO1.transform.rotation = contactTube.rotation;
             remainingZ = 0;
 
             // Runs under 8 units use 7 points. Longer runs use 17, with steps 8 and 9 as 2-unit
@@ -704,7 +704,7 @@ public class PipeExtrude : MonoBehaviour
                     ++i;
                 }
                 (contactTube.Find("Ext").GetComponent(typeof(MeshFilter)) as MeshFilter).sharedMesh = meshes[meshType];
-                contactTube.transform.localRotation = Quaternion.identity;
+                contactTube.localRotation = Quaternion.identity;
                 (contactTube.Find("Ext").GetComponent(typeof(MeshCollider)) as MeshCollider).sharedMesh = meshes[meshType];
                 contactTube.Find("Ext").GetComponent<Renderer>().enabled = false;
             }
@@ -779,8 +779,8 @@ public class PipeExtrude : MonoBehaviour
                 theTempVect.y = theTempVal;
                 otherParent.eulerAngles = theTempVect;
             }
-            tempGO1.transform.position = contactTube.transform.position;
-            tempGO1.transform.rotation = contactTube.transform.rotation;
+            tempGO1.transform.position = contactTube.position;
+            tempGO1.transform.rotation = contactTube.rotation;
 
             worldToLocal = (myTransform.worldToLocalMatrix);
             if ((meshType == 0))
@@ -1047,7 +1047,7 @@ public class PipeExtrude : MonoBehaviour
             i = 0;
             while ((i < arcSteps))
             {
-                tempGO1.transform.RotateAround(new Vector3(0, contactTube.transform.position.y, 12.0F), Vector3.up, (7.5f * -sign));
+                tempGO1.transform.RotateAround(new Vector3(0, contactTube.position.y, 12.0F), Vector3.up, (7.5f * -sign));
                 if ((((meshType == 1) && ((i % 3) == 1))))
                 {
                     tempRing = (GameObject)(Instantiate(ring, tempGO1.transform.position, tempGO1.transform.rotation));

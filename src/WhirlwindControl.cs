@@ -50,7 +50,6 @@ public class WhirlwindControl : UnityEngine.MonoBehaviour
 		newAngles.y = newAngle;
 		newRot.eulerAngles = newAngles;
 		this.myTransform.rotation = newRot;
-		UnityEngine.Vector3 ballPos;
 		this.i = 0;
 		for (; this.i < this.balls.length; this.i++){
 			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(this.balls[this.i])){
@@ -73,7 +72,7 @@ public class WhirlwindControl : UnityEngine.MonoBehaviour
 						this.normalPoint = (this.balls[this.i] as UnityEngine.Rigidbody).transform.position - this.myTransform.position;
 						this.normalPoint.y = 0;
 						(this.balls[this.i] as UnityEngine.Rigidbody).transform.parent = null;
-						ballPos = (this.balls[this.i] as UnityEngine.Rigidbody).transform.position;
+						UnityEngine.Vector3 ballPos = (this.balls[this.i] as UnityEngine.Rigidbody).transform.position;
 						ballPos.y = 0.52F;
 						(this.balls[this.i] as UnityEngine.Rigidbody).transform.position = ballPos;
 						(this.balls[this.i] as UnityEngine.Rigidbody).isKinematic = false;
